@@ -312,10 +312,10 @@ public class GameLogic : MonoBehaviour
         // Pickup window: 2.5 ahead to 2 behind in z, under 1 in x and 1.5 in y of the hero.
         if (posCoin.z - posHero.z < 2.5 && posCoin.z - posHero.z > -2f && posCoin.x - posHero.x < 1f && posCoin.x - posHero.x > -1f && posCoin.y - posHero.y < 1.5 && posCoin.y - posHero.y > -1.5)
         {
-            heroScript.TakeSmthng();
-            Add(coin.name.GetOnlyName());
+            heroScript.TakeSmthng(0);
+            Add(UtilsCR.GetOnlyName(coin.name));
             collectiblesOnLevel.Remove(coin);
-            coin.DestroyObj();
+            UtilsCR.DestroyObj(coin);
             return true;
         }
         return false;
@@ -326,7 +326,7 @@ public class GameLogic : MonoBehaviour
         if (hero.position.z - coin.transform.position.z > 2f)
         {
             collectiblesOnLevel.Remove(coin);
-            coin.DestroyObj();
+            UtilsCR.DestroyObj(coin);
         }
     }
 
@@ -344,7 +344,7 @@ public class GameLogic : MonoBehaviour
             {
                 if (obj.tag == "bonus" && obj.name != "GoldQuest") Quests.QEvent("diff skipbonusinrow");
                 
-                obj.DestroyThing();
+                UtilsCR.DestroyThing(obj);
                 listOfAllThings.RemoveAt(0);
             }
         }
@@ -421,13 +421,13 @@ public class GameLogic : MonoBehaviour
                 GameObject[] things = listOfAllThings.ToArray();
 
                 foreach (GameObject thing in things)
-                      thing.DestroyThing(true);
+                      UtilsCR.DestroyThing(thing, true);
                 listOfAllThings.Clear();
                 
                 things = collectiblesOnLevel.ToArray();
                 
                 foreach (GameObject thing in things)
-                      thing.DestroyObj();
+                      UtilsCR.DestroyObj(thing);
                 collectiblesOnLevel.Clear();
 
                 JetpackOn();
@@ -912,7 +912,7 @@ public class GameLogic : MonoBehaviour
             GameObject[] thingss = listOfAllThings.ToArray();
 
             foreach (GameObject thing in thingss)
-                thing.DestroyThing(true);
+                UtilsCR.DestroyThing(thing, true);
             listOfAllThings.Clear();
         }
 
@@ -921,7 +921,7 @@ public class GameLogic : MonoBehaviour
             GameObject[] thingss = collectiblesOnLevel.ToArray();
 
             foreach (GameObject thing in thingss)
-                thing.DestroyObj();
+                UtilsCR.DestroyObj(thing);
             collectiblesOnLevel.Clear();
         }
 
@@ -961,7 +961,7 @@ public class GameLogic : MonoBehaviour
         if (startTiles.Count > 0)
         {
             foreach (GameObject tile in startTiles)
-                tile.DestroyObj();
+                UtilsCR.DestroyObj(tile);
             startTiles.Clear();
         }
 

@@ -973,7 +973,7 @@ public class NewMenu : MonoBehaviour {
         }
     }
     
-    public void ShowBonusTime(string name, float begin, float jetpackDistance) {
+    public void ShowBonusTime(string name, float begin, float jetpackDistance = 0) {
         int num = iconNames.IndexOf(name);
         if(num == -1) {
             return;
