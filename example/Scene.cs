@@ -520,7 +520,12 @@ public static class Scene
 			if (next == null)
 			{
 				next = new GameObject(part).transform;
-				if (parent != null) next.parent = parent;
+				if (parent != null)
+				{
+					next.parent = parent;
+					next.localPosition = Vector3.zero;
+					next.localScale = Vector3.one;
+				}
 			}
 			parent = next;
 		}

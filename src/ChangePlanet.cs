@@ -66,6 +66,7 @@ public class ChangePlanet : MonoBehaviour {
 		if(Settings.crystals >= PlanetSettings.GetValue(planetNumber, 0, "planet price")) {
 			SetState(1);
 			Settings.crystals -= PlanetSettings.GetValue(planetNumber, 0, "planet price");
+			PlayerPrefs.SetInt("GoldQuest", Settings.crystals);
 			transform.parent.parent.parent.parent.FindChild("goldQuestLabel").GetComponent<UILabel>().text = Settings.crystals.ToString();
 			FlurryManagerCR.logEvent("Buy_Planet_" + planetNumber);
 		}

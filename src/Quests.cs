@@ -108,7 +108,7 @@ public class Quests : MonoBehaviour {
 
 		crystals = PlanetSettings.GetValue(planetNumber, animalNumber, "animal award crystals");
 			
-		coins = PlanetSettings.GetValue(planetNumber, animalNumber, "animal award crystals");
+		coins = PlanetSettings.GetValue(planetNumber, animalNumber, "animal award coins");
 
 		PayAward(crystals,coins);
 		Save();

@@ -480,7 +480,7 @@ public static class Settings
         crystals += diff;
         NewMenu.Instance.UpdateCashLabels();
         if (diff < 0)
-            Quests.QEvent("spend questcoin", diff);
+            Quests.QEvent("spend questcoin", -diff);
         else
             IncreaseTotalRecordsProgress("TotalCrystals", diff);
         PlayerPrefs.SetInt("GoldQuest", crystals);

@@ -47,7 +47,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Clone(source, null, map);
 			foreach (var pair in map)
-				if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
@@ -88,7 +88,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!standIn && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized) continue;
+					if (f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}
@@ -209,26 +209,30 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Finds an active object of the scene by name, or by a path of names from a root.
+		/// Finds an active object of the scene by name, the roots first and then level by level, or by
+		/// a path of names from a root.
 		/// </summary>
 		public static GameObject Find(string name)
 		{
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject root in Host.roots.ToArray())
+			var level = new List<Transform>();
+			foreach (GameObject root in Host.roots) level.Add(root.transform);
+			if (name.Contains("/"))
 			{
-				Transform found = parts.Length == 1 && name[0] != '/' ? Search(root.transform, parts[0]) : (root.name == parts[0] ? root.transform.FindChild(string.Join("/", parts, 1, parts.Length - 1)) : null);
-				if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+				Transform root = level.Find(t => t.name == parts[0]);
+				Transform found = root == null ? null : root.FindChild(parts[1]);
+				return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 			}
-			return null;
-		}
-
-		static Transform Search(Transform t, string name)
-		{
-			if (t.name == name && t.gameObject.activeInHierarchy) return t;
-			foreach (Transform child in t.children)
+			while (level.Count > 0)
 			{
-				Transform found = Search(child, name);
-				if (found != null) return found;
+				var next = new List<Transform>();
+				foreach (Transform t in level)
+				{
+					if (!t.gameObject.active) continue;
+					if (t.name == name) return t.gameObject;
+					next.AddRange(t.children);
+				}
+				level = next;
 			}
 			return null;
 		}
