@@ -73,4 +73,47 @@ public sealed class Game
 	{
 		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 	}
+
+	/// <summary>Starts a run from the home screen, through the tutorial if it shows.</summary>
+	public void StartRun()
+	{
+		Do("send P/PanelLowButtons/ButtonRun OnClick");
+		for (int i = 1; i <= 4 && Shown("P/PanelStudy"); i++) Do("send P/PanelStudy/Texture" + i + " OnClick");
+	}
+
+	public static bool Crashed { get { return (bool)Field(Get<Character>("Animal"), "crashed"); } }
+
+	public static Transform Runner { get { return Host.FindAny("Animal").transform; } }
+
+	/// <summary>Lays one of GameLogic's prefabs on the runner's lane, dz ahead of it.</summary>
+	public static GameObject Ahead(string name, float dz, float y = 0)
+	{
+		GameLogic logic = Get<GameLogic>("GameLogic");
+		foreach (string field in new[] { "bonuses", "barriersMain", "barriersAlt", "barriersBase", "coins" })
+			foreach (Transform prefab in (Transform[])Field(logic, field))
+				if (prefab.name == name)
+					return ((Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(Runner.position.x, y, Runner.position.z + dz), Quaternion.identity)).gameObject;
+		return null;
+	}
+
+	/// <summary>Puts the runner further down the track; the track is laid on from there.</summary>
+	public static void Skip(float z)
+	{
+		Runner.position = new Vector3(0, 0, z);
+	}
+
+	/// <summary>Takes the laid track away and lays no more, so that only what a test lays is met.</summary>
+	public static void ClearTrack()
+	{
+		GameLogic logic = Get<GameLogic>("GameLogic");
+		logic.notGenFood = true;
+		foreach (string list in new[] { "collectiblesOnLevel", "listOfAllThings" })
+		{
+			foreach (GameObject thing in (System.Collections.Generic.List<GameObject>)Field(logic, list)) UnityEngine.Object.Destroy(thing);
+			((System.Collections.Generic.List<GameObject>)Field(logic, list)).Clear();
+		}
+	}
+
+	/// <summary>The runner passes through what it meets.</summary>
+	public static void Ghost() { Runner.GetComponent<BoxCollider>().enabled = false; }
 }
