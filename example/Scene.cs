@@ -35,7 +35,7 @@ public static class Scene
 		GameObject ufo = Go(null, "Ufo");
 		Add<Ufo>(ufo); Add<AudioSource>(ufo); Add<Animation>(ufo);
 		Go(ufo.transform, "Beam").SetActive(false);
-		Go(Go(null, "CollectedAnimal").transform, "Holder");
+		Add<Animation>(Go(Go(null, "CollectedAnimal").transform, "Holder"));
 		Go(null, "PlaceForBox");
 		GameObject loading = Go(null, "LoadingScreen");
 		Add<GUITexture>(Go(loading.transform, "LoadingScreen1024")).enabled = false;

@@ -250,4 +250,39 @@ public class RunTests
 		Assert.Equal(0, Settings.headstart);
 		Assert.True(Character.Z > 2500);
 	}
+
+	static void Until(Game game, System.Func<bool> reached)
+	{
+		for (int i = 0; i < 120 && !reached(); i++) game.Do("wait 1");
+		Assert.True(reached());
+	}
+
+	[Fact]
+	public void R10_RiversChangeTheZone_RunningObstaclesMeteoritesAndTheUfoFollow()
+	{
+		Game game = Game.Start();
+		game.StartRun();
+		Game.Ghost();
+		game.Do("wait 1");
+		Game.Skip(450);
+		Until(game, () => Logic.lastRiver > 450);
+		Assert.Equal(1, Game.Field(Logic, "changeSettings"));
+		Assert.True(Host.FindAny("RiverTile(Clone)") != null || Host.FindAny("RiverCaveTile_01(Clone)") != null);
+		Until(game, () => Host.FindAny("Mammoth(Clone)") != null);
+		Assert.NotNull(Host.FindAny("signROPrefab(Clone)"));
+		Transform mammoth = Host.FindAny("Mammoth(Clone)").transform;
+		float z = mammoth.position.z;
+		game.Do("wait 0.5");
+		Assert.True(mammoth.position.z < z);
+
+		Game.Skip(2050);
+		Until(game, () => Host.FindAny("Meteorite1x(Clone)") != null || Host.FindAny("Meteorite2x(Clone)") != null);
+		Assert.NotNull(Host.FindAny("signFOPrefab(Clone)"));
+
+		Game.Skip(4750);
+		Until(game, () => PlanetSettings.GetAnimalUnlock(0, 1));
+		Assert.True(Settings.UnlockedNewAnimal);
+		Assert.Equal("Tiger(Clone)", Host.FindAny("CollectedAnimal/Holder").transform.GetChild(0).name);
+		Assert.Equal(2, Settings.animalToCollect);
+	}
 }
