@@ -504,7 +504,7 @@ public static class Scene
 		GameObject o = Go(null, name);
 		GameObject water = Go(o.transform, "River");
 		water.tag = "obstacle";
-		water.transform.localPosition = new Vector3(0, -0.5f, -17);
+		water.transform.localPosition = new Vector3(0, -0.4f, -17);
 		Add<BoxCollider>(water).size = new Vector3(9, 1, 5);
 		return Prefab(o);
 	}
