@@ -69,7 +69,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial = new Material();
+		private Material shared = new Material();
 		[NonSerialized] private bool ownMaterial;
 
 		/// <summary>As in Unity, the first use gives this renderer a material of its own.</summary>
@@ -79,10 +79,10 @@ namespace UnityEngine
 			{
 				if (!ownMaterial)
 				{
-					sharedMaterial = sharedMaterial.Copy();
+					shared = shared.Copy();
 					ownMaterial = true;
 				}
-				return sharedMaterial;
+				return shared;
 			}
 		}
 	}
@@ -229,13 +229,12 @@ namespace UnityEngine
 
 	public class WWW
 	{
-		public string url;
 		public AssetBundle assetBundle;
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			Console.WriteLine("WWW.LoadFromCacheOrDownload: " + url);
-			return new WWW { url = url };
+			return new WWW();
 		}
 	}
 }

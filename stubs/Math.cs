@@ -6,11 +6,6 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x, y;
-
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	}
 
 	public struct Vector3
@@ -18,7 +13,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -92,8 +86,6 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
 		}
 
-		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -142,8 +134,6 @@ namespace UnityEngine
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color cyan { get { return new Color(0, 1, 1); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-
-		public override string ToString() { return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
 	}
 
 	public struct Color32

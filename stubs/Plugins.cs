@@ -56,10 +56,9 @@ public static class GoogleIABManager
 	public static event Action billingSupportedEvent;
 	public static event Action<string> billingNotSupportedEvent;
 
-	internal static void Supported(bool supported)
+	internal static void Supported()
 	{
-		if (supported) { if (billingSupportedEvent != null) billingSupportedEvent(); }
-		else if (billingNotSupportedEvent != null) billingNotSupportedEvent("billing unavailable");
+		if (billingSupportedEvent != null) billingSupportedEvent();
 	}
 }
 
@@ -76,7 +75,7 @@ public static class IAP
 	public static void init(string androidPublicKey)
 	{
 		Console.WriteLine("IAP: init");
-		if (answers) GoogleIABManager.Supported(true);
+		if (answers) GoogleIABManager.Supported();
 	}
 
 	public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)

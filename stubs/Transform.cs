@@ -51,7 +51,7 @@ namespace UnityEngine
 			set { localRot = parentNode == null ? value : Quaternion.Inverse(parentNode.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		/// <summary>
 		/// Keeps the world position, rotation and scale, as Unity does.
@@ -112,7 +112,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
-			Quaternion q = Quaternion.Euler(eulers);
+			Quaternion q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 			if (relativeTo == Space.Self) localRot = localRot * q;
 			else rotation = q * rotation;
 		}

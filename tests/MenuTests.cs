@@ -37,10 +37,14 @@ public class MenuTests
 		game.Do("send P/PanelLowButtons/AB/ButtonTeam OnClick", "send P/PanelTeam/AC/8Buttons/Button1 OnClick", "send P/PanelTeam/AC/AnimalPlace/Buttons/ButtonBuy OnClick");
 		Assert.True(game.Shown("P/PanelAskShop"));
 		Assert.Equal(Settings.NotEnoughCrystals, game.Show("P/PanelAskShop/AC/TextLabel"));
+		Quests.quests[1].qEvent = "spend questcoin";
+		Quests.quests[1].goal = 100;
 		game.Do("key escape", "key escape", "send P/PanelHome/Test/ButtonAddCrystals OnClick", "send P/PanelLowButtons/AB/ButtonTeam OnClick",
 			"send P/PanelTeam/AC/8Buttons/Button1 OnClick", "send P/PanelTeam/AC/AnimalPlace/Buttons/ButtonBuy OnClick");
 		Assert.True(PlanetSettings.GetAnimalUnlock(0, 1));
 		Assert.Equal("80", game.Show("P/PanelShop/AT/Golds/crystalsLabel"));
+		Assert.Equal(0, Settings.coins);
+		Assert.Equal(30, Quests.quests[1].progress);
 		Assert.True(game.Shown("P/PanelTeam/AC/AnimalPlace/Buttons/ButtonSelect"));
 		Assert.Equal(2, Settings.animalToCollect);
 	}
