@@ -227,6 +227,10 @@ public static class Scene
 		Add<UIGrid>(Go(p, "PanelSettings/ACTabs/Tab3/Slider/Grid"));
 		Set(Add<OpenVideo>(Go(p, "PanelSettings/ACTabs/Tab4/ButtonVideo")), "videoLink", "https://video.example/studio-trailer");
 		Add<UITiledSprite>(Go(p, "PanelSettings/ACTabs/Tab4/Background"));
+		GameObject shot = Go(p, "PanelSettings/ACTabs/Tab4/Screens/Grid/Shot1");
+		Add<UISlicedSprite>(Go(shot.transform, "Back"));
+		Add<Fullscreen>(shot);
+		Go(p, "PanelSettings/ACTabs/Tab4/PlaceForScreenshot");
 		Go(p, "PanelSettings").SetActive(false);
 	}
 
