@@ -145,8 +145,9 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (this is MonoBehaviour m && Host.IsLive(owner) && m.awoken)
-					Host.Call(m, value ? "OnEnable" : "OnDisable");
+				if (!(this is MonoBehaviour m) || !Host.IsLive(owner) || !m.awoken) return;
+				if (value) Host.Wake(m);
+				else Host.Call(m, "OnDisable");
 			}
 		}
 	}
