@@ -32,7 +32,6 @@ public class Breed
     public class Pool
     {
         private GameObject prefab;
-        private List<GameObject> spawned = new List<GameObject>();
         private Stack<GameObject> unspawned = new Stack<GameObject>();
 
         public Pool(GameObject prefab)
@@ -51,20 +50,17 @@ public class Breed
             obj.transform.position = position;
             obj.transform.rotation = rotation;
             obj.SetActive(true);
-            spawned.Add(obj);
             return obj;
         }
 
         public void Unspawn(GameObject obj)
         {
             obj.SetActive(false);
-            spawned.Remove(obj);
             unspawned.Push(obj);
         }
 
         public void Clear()
         {
-            spawned.Clear();
             unspawned.Clear();
         }
     }
