@@ -74,6 +74,11 @@ public sealed class Game
 		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 	}
 
+	public static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	/// <summary>Starts a run from the home screen, through the tutorial if it shows.</summary>
 	public void StartRun()
 	{

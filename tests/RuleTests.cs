@@ -207,8 +207,9 @@ public class RuleTests
 		Game.ClearTrack();
 		ParseScenario.Sceneries = new[] { "// test\n1 1 0 -1\n6 0 s 0\n11 r 0 0\n15 0 0 i\n20 t 0 0" };
 		Logic.notGenFood = false;
-		Logic.GetType().GetField("numIn4", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Logic, 4);
-		Logic.GetType().GetField("lastGenFood", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Logic, Game.Runner.position.z + 10);
+		Game.SetField(Logic, "numIn4", 4);
+		Game.SetField(Logic, "magnetOnLocation", false);
+		Game.SetField(Logic, "lastGenFood", Game.Runner.position.z + 10);
 		game.Do("wait 0.2");
 		var coins = (List<GameObject>)Game.Field(Logic, "collectiblesOnLevel");
 		var things = (List<GameObject>)Game.Field(Logic, "listOfAllThings");

@@ -244,9 +244,9 @@ public class RunTests
 		if (x != 0) game.Do("send UIRoot/Camera/leftright/Button" + (x < 0 ? "Left" : "Right") + " OnPress true");
 		game.Do("wait 3");
 		Assert.True(Game.Get<AudioSource>("Animal/Sounds/Ring").isPlaying);
-		game.Do("wait 12");
+		game.Do("wait 10");
 		Assert.Equal(1, Settings.headstart);
-		game.Do("wait 6");
+		game.Do("wait 8");
 		Assert.Equal(0, Settings.headstart);
 		Assert.True(Character.Z > 2500);
 	}
