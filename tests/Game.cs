@@ -86,6 +86,8 @@ public sealed class Game
 		for (int i = 1; i <= 4 && Shown("P/PanelStudy"); i++) Do("send P/PanelStudy/Texture" + i + " OnClick");
 	}
 
+	public static GameLogic Logic { get { return Get<GameLogic>("GameLogic"); } }
+
 	public static bool Crashed { get { return (bool)Field(Get<Character>("Animal"), "crashed"); } }
 
 	public static Transform Runner { get { return Host.FindAny("Animal").transform; } }
@@ -93,7 +95,7 @@ public sealed class Game
 	/// <summary>Lays one of GameLogic's prefabs on the runner's lane, dz ahead of it.</summary>
 	public static GameObject Ahead(string name, float dz, float y = 0)
 	{
-		GameLogic logic = Get<GameLogic>("GameLogic");
+		GameLogic logic = Logic;
 		foreach (string field in new[] { "bonuses", "barriersMain", "barriersAlt", "barriersBase", "coins" })
 			foreach (Transform prefab in (Transform[])Field(logic, field))
 				if (prefab.name == name)
@@ -110,7 +112,7 @@ public sealed class Game
 	/// <summary>Takes the laid track away and lays no more, so that only what a test lays is met.</summary>
 	public static void ClearTrack()
 	{
-		GameLogic logic = Get<GameLogic>("GameLogic");
+		GameLogic logic = Logic;
 		logic.notGenFood = true;
 		foreach (string list in new[] { "collectiblesOnLevel", "listOfAllThings" })
 		{

@@ -4,8 +4,6 @@ using Xunit;
 
 public class RuleTests
 {
-	static GameLogic Logic { get { return Game.Get<GameLogic>("GameLogic"); } }
-
 	[Fact]
 	public void Pools_HandBackWhatWasSentBack_AndSkipWhatWasDestroyed()
 	{
@@ -169,7 +167,7 @@ public class RuleTests
 		game.StartRun();
 		Game.ClearTrack();
 		game.Do("wait 1.1");
-		var coins = (List<GameObject>)Game.Field(Logic, "collectiblesOnLevel");
+		var coins = (List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel");
 		GameObject wide = Game.Ahead("Coin", 4, 0.7f), high = Game.Ahead("Coin", 8, 1.9f), near = Game.Ahead("Coin", 12, 1.4f);
 		wide.transform.position += new Vector3(1.2f, 0, 0);
 		coins.AddRange(new[] { wide, high, near });
@@ -187,7 +185,7 @@ public class RuleTests
 		Settings.ChangeCrystals(10);
 		game.StartRun();
 		Game.ClearTrack();
-		Logic.newLifeNumber = 4;
+		Game.Logic.newLifeNumber = 4;
 		game.Do("wait 1");
 		Game.Ahead("Stone", 2);
 		game.Do("wait 2.5");
@@ -195,7 +193,7 @@ public class RuleTests
 		Assert.Equal("GoldQuest", Game.Get<UISprite>("P/PanelNewLife/AC/CurrencyIcon").spriteName);
 		game.Do("send P/PanelNewLife/AC/ButtonNewLife OnClick");
 		Assert.Equal(12, Settings.crystals);
-		Assert.Equal(4, Logic.newLifeNumber);
+		Assert.Equal(4, Game.Logic.newLifeNumber);
 	}
 
 	[Fact]
@@ -206,13 +204,13 @@ public class RuleTests
 		Game.Ghost();
 		Game.ClearTrack();
 		ParseScenario.Sceneries = new[] { "// test\n1 1 0 -1\n6 0 s 0\n11 r 0 0\n15 0 0 i\n20 t 0 0" };
-		Logic.notGenFood = false;
-		Game.SetField(Logic, "numIn4", 4);
-		Game.SetField(Logic, "magnetOnLocation", false);
-		Game.SetField(Logic, "lastGenFood", Game.Runner.position.z + 10);
+		Game.Logic.notGenFood = false;
+		Game.SetField(Game.Logic, "numIn4", 4);
+		Game.SetField(Game.Logic, "magnetOnLocation", false);
+		Game.SetField(Game.Logic, "lastGenFood", Game.Runner.position.z + 10);
 		game.Do("wait 0.2");
-		var coins = (List<GameObject>)Game.Field(Logic, "collectiblesOnLevel");
-		var things = (List<GameObject>)Game.Field(Logic, "listOfAllThings");
+		var coins = (List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel");
+		var things = (List<GameObject>)Game.Field(Game.Logic, "listOfAllThings");
 		Assert.Equal(new[] { -3f, 3f, 1.5f }, coins.GetRange(0, 3).ConvertAll(c => c.transform.position.x).ToArray());
 		Assert.Equal(coins[0].transform.position.z + 4.092f * 5, things[0].transform.position.z, 2);
 		Assert.Equal("Stone(Clone)", things[0].name);

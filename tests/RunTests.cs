@@ -4,8 +4,6 @@ using Xunit;
 
 public class RunTests
 {
-	static GameLogic Logic { get { return Game.Get<GameLogic>("GameLogic"); } }
-
 	[Fact]
 	public void R1_TheRunStartsAfterTheTutorial_TrackIsLaidAndTheLabelsFollow()
 	{
@@ -19,8 +17,8 @@ public class RunTests
 		Assert.InRange(Game.Runner.position.z, 20, 28);
 		Assert.True(Character.CharSpeed > 12);
 		Assert.InRange(int.Parse(game.Show("P/PanelRun/ATR/LabelDistance").TrimEnd('m')), (int)Character.Z - 2, (int)Character.Z);
-		Assert.NotEmpty((List<GameObject>)Game.Field(Logic, "collectiblesOnLevel"));
-		Assert.NotEmpty((List<GameObject>)Game.Field(Logic, "listOfAllThings"));
+		Assert.NotEmpty((List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel"));
+		Assert.NotEmpty((List<GameObject>)Game.Field(Game.Logic, "listOfAllThings"));
 		Assert.NotNull(Host.FindAny("Tile0101_0(Clone)"));
 		Assert.True(Game.Get<UISlider>("P/PanelRun/ATL/ProgressBarDistance").sliderValue > 0);
 		Assert.Equal("5000", game.Show("P/PanelRun/ATL/ProgressBarDistance/end"));
@@ -47,7 +45,7 @@ public class RunTests
 		game.StartRun();
 		Game.Ghost();
 		game.Do("wait 1");
-		var coins = (List<GameObject>)Game.Field(Logic, "collectiblesOnLevel");
+		var coins = (List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel");
 		GameObject coin = coins[0];
 		Game.Runner.position = new Vector3(coin.transform.position.x, 0, coin.transform.position.z - 3);
 		game.Do("wait 0.3");
@@ -94,7 +92,7 @@ public class RunTests
 		Assert.True(Settings.jetpacked);
 		Assert.Equal(2.5f, Game.Runner.position.y);
 		Assert.InRange(Character.CharSpeed, 30, 30.1f);
-		var coins = (List<GameObject>)Game.Field(Logic, "collectiblesOnLevel");
+		var coins = (List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel");
 		Assert.Contains(coins, c => c.transform.position.y > 3);
 		game.Do("wait 6");
 		Assert.False(Settings.jetpacked);
@@ -153,7 +151,7 @@ public class RunTests
 		Assert.False(Game.Crashed);
 		Assert.True(Character.CharSpeed > 10);
 		Assert.False(game.Shown("P/PanelNewLife"));
-		Assert.Equal(1, Logic.newLifeNumber);
+		Assert.Equal(1, Game.Logic.newLifeNumber);
 	}
 
 	[Fact]
@@ -180,7 +178,7 @@ public class RunTests
 		game.StartRun();
 		Game.ClearTrack();
 		game.Do("wait 3");
-		((List<GameObject>)Game.Field(Logic, "collectiblesOnLevel")).Add(Game.Ahead("Coin", 2, 0.7f));
+		((List<GameObject>)Game.Field(Game.Logic, "collectiblesOnLevel")).Add(Game.Ahead("Coin", 2, 0.7f));
 		game.Do("wait 0.5");
 		Game.Ahead("Stone", 2);
 		game.Do("wait 2.5", "send P/PanelNewLife/AC/ButtonEnd OnClick", "wait 0.1");
@@ -265,8 +263,8 @@ public class RunTests
 		Game.Ghost();
 		game.Do("wait 1");
 		Game.Skip(450);
-		Until(game, () => Logic.lastRiver > 450);
-		Assert.Equal(1, Game.Field(Logic, "changeSettings"));
+		Until(game, () => Game.Logic.lastRiver > 450);
+		Assert.Equal(1, Game.Field(Game.Logic, "changeSettings"));
 		Assert.True(Host.FindAny("RiverTile(Clone)") != null || Host.FindAny("RiverCaveTile_01(Clone)") != null);
 		Until(game, () => Host.FindAny("Mammoth(Clone)") != null);
 		Assert.NotNull(Host.FindAny("signROPrefab(Clone)"));
