@@ -35,7 +35,7 @@ public static class Scene
 		GameObject ufo = Go(null, "Ufo");
 		Add<Ufo>(ufo); Add<AudioSource>(ufo); Add<Animation>(ufo);
 		Go(ufo.transform, "Beam").SetActive(false);
-		Add<Animation>(Go(Go(null, "CollectedAnimal").transform, "Holder"));
+		Lift(Add<Animation>(Go(Go(null, "CollectedAnimal").transform, "Holder")));
 		Go(null, "PlaceForBox");
 		GameObject loading = Go(null, "LoadingScreen");
 		Add<GUITexture>(Go(loading.transform, "LoadingScreen1024")).enabled = false;
@@ -131,7 +131,7 @@ public static class Scene
 		Add<GoToShop>(Go(p, "PanelAskShop/AC/2btn/ButtonShop"));
 		Labels(p, "PanelAskShop/AC/TextLabel");
 		Go(p, "PanelAskShop").SetActive(false);
-		for (int i = 1; i <= 4; i++)
+		for (int i = 1; i <= 2; i++)
 		{
 			GameObject page = Go(p, "PanelStudy/Texture" + i);
 			Add<Study>(page);
@@ -142,7 +142,7 @@ public static class Scene
 		Go(p, "PanelNoNetwork").SetActive(false);
 		Labels(p, "PanelPopup/Anchor/Popup/Label");
 		Go(p, "PanelPause").SetActive(false);
-		Labels(p, "ButtonBox/AC/Label");
+		Labels(p, "ButtonBox/AC/Label").text = "Open the Box!";
 		Go(p, "ButtonBox").SetActive(false);
 
 		// the run
@@ -319,12 +319,19 @@ public static class Scene
 			Go(animal.transform, "Particles/Jetpack/" + i + "/Particles").SetActive(false);
 			Go(animal.transform, "Particles/Magnet/" + i + "/Particles").SetActive(false);
 		}
-		Add<Animation>(Go(animal.transform, "PlaceForAnimal"));
+		Lift(Add<Animation>(Go(animal.transform, "PlaceForAnimal")));
 		character.sounds = new AudioClip[6];
 		for (int i = 0; i < 6; i++) character.sounds[i] = new AudioClip { name = "Sound" + i };
 		character.particlesShieldNew = new GameObject[5];
 		for (int i = 0; i < 5; i++) character.particlesShieldNew[i] = Prefab(Go(null, "ShieldParticles" + i)).gameObject;
 		return animal;
+	}
+
+	/// <summary>The UFO's beam lifts the animal out of sight, above the 4.3 that Ufo waits for.</summary>
+	static void Lift(Animation clips)
+	{
+		clips["UFOTakeAnimal"].length = 2;
+		clips["UFOTakeAnimal"].move = new Vector3(0, 5, 0);
 	}
 
 	static void BuildCamera(GameObject animal)

@@ -37,6 +37,8 @@ public class Pause : MonoBehaviour
             currNum--;
             if (currNum == 0) SwitchPause(false);
             countdown.text = currNum.ToString() + "...";
+            // The next pause counts down from 3 again.
+            if (currNum == 0) { off = false; currNum = 3; }
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-ins for Unity 4's built-in components: Camera, Renderer, Material, Collider, BoxCollider,
 // AudioSource, AudioClip, Animation, GUITexture, and the asset bundle types. Rendering, sound and
-// animation are blank placeholders: they keep their state and draw, sound or move nothing.
+// animation are blank placeholders: they keep their state and draw or sound nothing; a clip moves its
+// object only by the move the scene gives it.
 using System;
 using System.Collections.Generic;
 
@@ -137,14 +138,16 @@ namespace UnityEngine
 		public int layer;
 		/// <summary>Seconds the clip lasts; 0 plays it until another replaces it.</summary>
 		public float length;
+		/// <summary>How far the clip moves its object over its length (the motion its curves give).</summary>
+		public Vector3 move = Vector3.zero;
 		internal float time;
 
 		public void AddMixingTransform(Transform mix, bool recursive) { }
 
-		internal AnimationState Copy() { return new AnimationState { speed = speed, layer = layer, length = length }; }
+		internal AnimationState Copy() { return new AnimationState { speed = speed, layer = layer, length = length, move = move }; }
 	}
 
-	/// <summary>Keeps which clips play and which wait in the queue; moves nothing.</summary>
+	/// <summary>Keeps which clips play and which wait in the queue; moves its object only by a clip's move.</summary>
 	public class Animation : Behaviour
 	{
 		[NonSerialized] private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
@@ -194,7 +197,9 @@ namespace UnityEngine
 			foreach (string name in playing.ToArray())
 			{
 				AnimationState s = this[name];
+				float before = s.time;
 				s.time += dt * s.speed;
+				if (s.length > 0) transform.localPosition += s.move * ((Math.Min(s.time, s.length) - before) / s.length);
 				if (s.length > 0 && s.time >= s.length) playing.Remove(name);
 			}
 			if (playing.Count == 0 && queued.Count > 0)

@@ -83,7 +83,7 @@ public sealed class Game
 	public void StartRun()
 	{
 		Do("send P/PanelLowButtons/ButtonRun OnClick");
-		for (int i = 1; i <= 4 && Shown("P/PanelStudy"); i++) Do("send P/PanelStudy/Texture" + i + " OnClick");
+		for (int i = 1; i <= 2 && Shown("P/PanelStudy"); i++) Do("send P/PanelStudy/Texture" + i + " OnClick");
 	}
 
 	public static GameLogic Logic { get { return Get<GameLogic>("GameLogic"); } }

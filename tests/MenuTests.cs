@@ -105,6 +105,7 @@ public class MenuTests
 	public void M7_ABoxGivesWhatItsLabelSaysAndASecondTapClosesIt()
 	{
 		Game game = Game.Start();
+		Assert.Equal("Open the Box!", game.Show("P/ButtonBox/AC/Label"));
 		for (int i = 0; i < 40; i++)
 		{
 			int coins = Settings.coins, crystals = Settings.crystals;
@@ -229,18 +230,20 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M12_TutorialPagesFollowEachOtherAndTheLastClosesIt()
+	public void M12_TutorialPagesFollowEachOther_TheLastClosesIt_EachOpeningStartsOnTheFirst()
 	{
 		Game game = Game.Start();
-		game.Do("send P/PanelHome/ATL/ButtonHelp OnClick");
-		Assert.True(game.Shown("P/PanelStudy/Texture1"));
-		game.Do("send P/PanelStudy/Texture1 OnClick");
-		Assert.True(game.Shown("P/PanelStudy/Texture2"));
-		Assert.False(game.Shown("P/PanelStudy/Texture1"));
-		game.Do("send P/PanelStudy/Texture2 OnClick", "send P/PanelStudy/Texture3 OnClick");
-		Assert.True(game.Shown("P/PanelStudy/Texture4"));
-		game.Do("send P/PanelStudy/Texture4 OnClick");
-		Assert.False(game.Shown("P/PanelStudy"));
+		for (int i = 0; i < 2; i++)
+		{
+			game.Do("send P/PanelHome/ATL/ButtonHelp OnClick");
+			Assert.True(game.Shown("P/PanelStudy/Texture1"));
+			Assert.False(game.Shown("P/PanelStudy/Texture2"));
+			game.Do("send P/PanelStudy/Texture1 OnClick");
+			Assert.True(game.Shown("P/PanelStudy/Texture2"));
+			Assert.False(game.Shown("P/PanelStudy/Texture1"));
+			game.Do("send P/PanelStudy/Texture2 OnClick");
+			Assert.False(game.Shown("P/PanelStudy"));
+		}
 	}
 
 	[Fact]

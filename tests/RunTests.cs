@@ -196,24 +196,28 @@ public class RunTests
 	}
 
 	[Fact]
-	public void R8_PauseFreezesTheRunAndResumesAfterACountdown()
+	public void R8_PauseFreezesTheRunAndResumesAfterACountdown_AsOftenAsThePlayerLikes()
 	{
 		Game game = Game.Start();
 		game.StartRun();
 		Game.ClearTrack();
-		game.Do("wait 1", "send P/PanelRun/ATL/ButtonPause OnClick");
-		float z = Game.Runner.position.z;
-		Assert.True(game.Shown("P/PanelRun/ATL/MenuPause"));
 		game.Do("wait 1");
-		Assert.Equal(z, Game.Runner.position.z);
-		game.Do("send P/PanelRun/ATL/MenuPause/ButtonResume OnClick");
-		Assert.Equal("3...", game.Show("P/PanelRun/ATL/MenuPause/Countdown"));
-		game.Do("wait 1.1");
-		Assert.Equal("2...", game.Show("P/PanelRun/ATL/MenuPause/Countdown"));
-		game.Do("wait 2");
-		Assert.False(Settings.pause);
-		Assert.False(game.Shown("P/PanelRun/ATL/MenuPause"));
-		Assert.True(Game.Runner.position.z > z);
+		for (int i = 0; i < 2; i++)
+		{
+			game.Do("send P/PanelRun/ATL/ButtonPause OnClick");
+			float z = Game.Runner.position.z;
+			Assert.True(game.Shown("P/PanelRun/ATL/MenuPause"));
+			game.Do("wait 1");
+			Assert.Equal(z, Game.Runner.position.z);
+			game.Do("send P/PanelRun/ATL/MenuPause/ButtonResume OnClick");
+			Assert.Equal("3...", game.Show("P/PanelRun/ATL/MenuPause/Countdown"));
+			game.Do("wait 1.1");
+			Assert.Equal("2...", game.Show("P/PanelRun/ATL/MenuPause/Countdown"));
+			game.Do("wait 2");
+			Assert.False(Settings.pause);
+			Assert.False(game.Shown("P/PanelRun/ATL/MenuPause"));
+			Assert.True(Game.Runner.position.z > z);
+		}
 
 		game.Do("send UIRoot SwitchPause");
 		Assert.True(game.Shown("P/PanelPause"));
@@ -256,7 +260,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void R10_RiversChangeTheZone_RunningObstaclesMeteoritesAndTheUfoFollow()
+	public void R10_RiversChangeTheZone_RunningObstaclesMeteoritesAndTheUfoFollow_TheUfoEndsTheLevel()
 	{
 		Game game = Game.Start();
 		game.StartRun();
@@ -282,5 +286,9 @@ public class RunTests
 		Assert.True(Settings.UnlockedNewAnimal);
 		Assert.Equal("Tiger(Clone)", Host.FindAny("CollectedAnimal/Holder").transform.GetChild(0).name);
 		Assert.Equal(2, Settings.animalToCollect);
+		Until(game, () => game.Shown("P/PanelEndMenu"));
+		Assert.Equal("You have unlocked new animal!!!", game.Show("P/PanelEndMenu/AC/TitleLabel"));
+		Assert.True(game.Shown("P/PanelEndMenu/AC/ButtonsNewAnimal"));
+		Assert.True(game.Shown("P/PanelTeam"));
 	}
 }
