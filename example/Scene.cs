@@ -390,7 +390,7 @@ public static class Scene
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject tile = Go(null, "Tile010" + set + "_" + i);
-				Add<LocDelete>(tile);
+				Add<LocDelete>(tile); Add<Renderer>(tile);
 				tiles[i] = Prefab(tile);
 			}
 			Set(bundles, "tiles010" + set, tiles);
@@ -445,11 +445,13 @@ public static class Scene
 		string[] bonusNames = { "Magnet", "BigCoin", "Jetpack", "Shield", "Box" };
 		for (int i = 0; i < 5; i++)
 		{
+			// The runner meets the bonus itself; its model's Bonus removes it once out of sight.
 			GameObject bonus = Go(null, bonusNames[i]);
 			bonus.tag = "bonus";
 			Add<BoxCollider>(bonus);
-			Add<Bonus>(bonus);
-			Go(bonus.transform, "Model");
+			GameObject model = Go(bonus.transform, bonusNames[i]);
+			Add<Renderer>(model); Add<Bonus>(model);
+			Go(model.transform, "Model");
 			bonuses[i] = Prefab(bonus);
 		}
 		Set(game, "bonuses", bonuses);
@@ -457,7 +459,7 @@ public static class Scene
 		foreach (string sign in new[] { "signStart", "signFinish", "signFOPrefab", "signROPrefab" })
 		{
 			GameObject s = Go(null, sign);
-			Add<ThingToDelete>(s);
+			Add<ThingToDelete>(s); Add<Renderer>(s);
 			Set(game, sign, Prefab(s));
 		}
 		GameObject mammoth = Go(null, "Mammoth");
@@ -480,8 +482,10 @@ public static class Scene
 	static Transform TwoLanes(string name)
 	{
 		GameObject o = Go(null, name);
-		GameObject side = Go(o.transform, "Side");
+		// One part over two lanes; GameLogic names it Left2 or Right2 by the side it covers.
+		GameObject side = Go(o.transform, "Left2");
 		side.tag = "obstacle";
+		Add<Renderer>(side); Add<ThingToDelete>(side);
 		BoxCollider box = Add<BoxCollider>(side);
 		box.center = new Vector3(0, 0.5f, 0);
 		box.size = new Vector3(5, 1, 2);
@@ -502,7 +506,8 @@ public static class Scene
 		GameObject hit = Go(o.transform, "true");
 		hit.tag = "ring";
 		Add<BoxCollider>(hit).size = new Vector3(2, 2, 1);
-		Add<Renderer>(Go(o.transform, "Frame/RingRenderer"));
+		GameObject frame = Go(o.transform, "Frame/RingRenderer");
+		Add<Renderer>(frame); Add<ThingToDelete>(frame);
 		return Prefab(o);
 	}
 
@@ -517,6 +522,11 @@ public static class Scene
 		water.tag = "obstacle";
 		water.transform.localPosition = new Vector3(0, -0.4f, -17);
 		Add<BoxCollider>(water).size = new Vector3(9, 1, 5);
+		if (name == "RiverCaveTile_01")
+		{
+			GameObject shown = Go(o.transform, name);
+			Add<Renderer>(shown); Add<ThingToDelete>(shown);
+		}
 		return Prefab(o);
 	}
 

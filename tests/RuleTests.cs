@@ -5,18 +5,22 @@ using Xunit;
 public class RuleTests
 {
 	[Fact]
-	public void Pools_HandBackWhatWasSentBack_AndSkipWhatWasDestroyed()
+	public void Pools_TakeBackATileLeftBehindTheCamera_AndSkipWhatWasDestroyed()
 	{
 		Game game = Game.Start();
+		Breed.Pool tiles = Breed.Instance().Get("Tile0101_0");
+		GameObject tile = tiles.Spawn(new Vector3(0, 0, 40), Quaternion.identity);
+		game.Do("wait 0.1");
+		tile.transform.position = new Vector3(0, 0, -40);
+		game.Do("wait 0.1");
+		Assert.False(tile.activeSelf);
+		Assert.Same(tile, tiles.Spawn(new Vector3(0, 0, 60), Quaternion.identity));
+		Assert.True(tile.activeSelf);
+		Assert.Equal(new Vector3(0, 0, 60), tile.transform.position);
+
 		Breed.Pool pool = Breed.Instance().Get("Jumper");
 		GameObject jumper = pool.Spawn(new Vector3(3, 0, 40), Quaternion.identity);
 		Assert.Equal("Jumper(Clone)", jumper.name);
-		UtilsCR.DestroyObj(jumper);
-		Assert.False(jumper.activeSelf);
-		Assert.Same(jumper, pool.Spawn(new Vector3(-3, 0, 60), Quaternion.identity));
-		Assert.True(jumper.activeSelf);
-		Assert.Equal(new Vector3(-3, 0, 60), jumper.transform.position);
-
 		UtilsCR.DestroyThing(jumper);
 		Assert.True(jumper.activeSelf);
 		UtilsCR.DestroyThing(jumper, true);
@@ -68,19 +72,30 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void Quests_InOneRunProgressStartsOverEachRun_SkipBonusProgressWhenABonusIsTaken()
+	public void Quests_InOneRunProgressStartsOverEachRun_ABonusRunPastCountsOnceAsSkipped_ATakenOneStartsOver()
 	{
-		Game.Start();
+		Game game = Game.Start();
 		Quests.quests[0].text = "run distance 2000 inonerun";
 		Quests.quests[0].qEvent = "run distance";
 		Quests.quests[1].text = "diff skipbonusinrow 3";
 		Quests.quests[1].qEvent = "diff skipbonusinrow";
+		game.StartRun();
+		Game.ClearTrack();
+		game.Do("wait 1.1");
+		var things = (List<GameObject>)Game.Field(Game.Logic, "listOfAllThings");
+		GameObject listed = Game.Ahead("Magnet", 5, 0.5f), unlisted = Game.Ahead("Box", 5, 0.5f);
+		listed.transform.position += new Vector3(3, 0, 0);
+		unlisted.transform.position += new Vector3(3, 0, 0);
+		things.Add(listed);
+		game.Do("wait 2");
+		Assert.False(unlisted);
+		Assert.Equal(2, Quests.quests[1].progress);
 		Quests.QEvent("run distance", 50);
-		Quests.QEvent("diff skipbonusinrow");
 		Quests.ClearInonerunProgress();
 		Assert.Equal(0, Quests.quests[0].progress);
-		Assert.Equal(1, Quests.quests[1].progress);
-		Quests.QEvent("diff bonusinrow");
+		Assert.Equal(2, Quests.quests[1].progress);
+		things.Add(Game.Ahead("BigCoin", 3, 0.5f));
+		game.Do("wait 2");
 		Assert.Equal(0, Quests.quests[1].progress);
 	}
 
@@ -143,6 +158,26 @@ public class RuleTests
 		Game.Ahead("Rock", 3).transform.position += new Vector3(1.5f, 0, 0);
 		game.Do("send UIRoot/Camera/leftright/ButtonRight OnPress true", "wait 0.4");
 		Assert.True(Game.Crashed);
+	}
+
+	[Fact]
+	public void Runner_ATwoLaneBarrierForgivesATouchFromItsSide_HeadOnItCrashes()
+	{
+		Game game = Game.Start();
+		Quests.quests[0].qEvent = "death bar2";
+		game.StartRun();
+		Game.ClearTrack();
+		game.Do("wait 1.1", "send UIRoot/Camera/leftright/ButtonRight OnPress true", "wait 0.4");
+		Game.Ahead("Barrier2", 3).transform.position += new Vector3(-4.5f, 0, 0);
+		game.Do("send UIRoot/Camera/leftright/ButtonLeft OnPress true", "wait 0.4");
+		Assert.False(Game.Crashed);
+		Assert.Equal(0, Game.Runner.position.x);
+		GameObject right = Game.Ahead("Barrier2", 3);
+		right.transform.position += new Vector3(1.5f, 0, 0);
+		right.transform.GetChild(0).name = "Right2";
+		game.Do("wait 0.4");
+		Assert.True(Game.Crashed);
+		Assert.Equal(1, Quests.quests[0].progress);
 	}
 
 	[Fact]
