@@ -38,7 +38,8 @@ public class Achievements : MonoBehaviour {
 	static void Complete(int number){
 		Print.print("try to complete achievement _"+achivs[number].ev+" "+achivs[number].goal+"_ complete!!!!!");
 		achivs[number].complete = true;
-		GameCenterManagerCR.Instance.ReportAchievement(AchStringToReportGC(number), achivs[number].progress);
+		// Types 101 and 103 keep no progress, so a completion reports at least the goal.
+		GameCenterManagerCR.Instance.ReportAchievement(AchStringToReportGC(number), Mathf.Max(achivs[number].progress, achivs[number].goal));
 		PlayerPrefs.SetInt("Achievement "+achivs[number].ev+" "+achivs[number].goal+" Complete", 1);
 		Print.print("Achievement _"+achivs[number].ev+" "+achivs[number].goal+"_ complete!!!!!");
 	}
@@ -65,12 +66,14 @@ public class Achievements : MonoBehaviour {
 	}
 
 	public static void SaveOftenProgress(){
+		// A completed entry's progress stops, so the shared counter is taken from the first one
+		// still counting.
 		bool one = false, two = false;
 		for(int i=0; i<achN; i++){
-			if(!one && achivs[i].type==1){
+			if(!one && achivs[i].type==1 && !achivs[i].complete){
 				PlayerPrefs.SetInt("Achievement 1 Progress", achivs[i].progress);
 				one = true;
-			}else if(!two && achivs[i].type==2){
+			}else if(!two && achivs[i].type==2 && !achivs[i].complete){
 				PlayerPrefs.SetInt("Achievement 2 Progress", achivs[i].progress);
 				two = true;
 			}

@@ -103,25 +103,25 @@ public class BundleWork : MonoBehaviour
 	}
 
 	/// <summary>
-	/// flag is false, so the path always starts with "C:"; planet 2 gives .../Bundle/2.unity3d. The
-	/// cache version is fixed at 9, so a bundle rebuilt under the same URL keeps coming from the
-	/// cache until this number changes.
+	/// The bundles lie in the Bundle folder under the project's data path; planet 2 gives
+	/// .../Bundle/2.unity3d. The cache version is fixed at 9, so a bundle rebuilt under the same URL
+	/// keeps coming from the cache until this number changes.
 	/// </summary>
 	public AssetBundle LoadBundle(int planetNumber)
 	{
-		bool flag = false;
-		string str = "file:///" + ((!flag) ? "C:" : string.Empty) + "/Users/Admin/Desktop/Run_Egg_Run/Assets/Bundle/";
+		string str = "file://" + Application.dataPath + "/Bundle/";
 		string url = str + planetNumber.ToString() + ".unity3d";
 		WWW wWW = WWW.LoadFromCacheOrDownload(url, 9);
+		while (!wWW.isDone) { }
 		return wWW.assetBundle;
 	}
 
 	public AssetBundle LoadBundleStr(string planetName)
 	{
-		bool flag = false;
-		string str = "file:///" + ((!flag) ? "C:" : string.Empty) + "/Users/Admin/Desktop/Run_Egg_Run/Assets/Bundle/";
+		string str = "file://" + Application.dataPath + "/Bundle/";
 		string url = str + planetName + ".unity3d";
 		WWW wWW = WWW.LoadFromCacheOrDownload(url, 9);
+		while (!wWW.isDone) { }
 		return wWW.assetBundle;
 	}
 
@@ -199,10 +199,7 @@ public class BundleWork : MonoBehaviour
 
 	public void TestBundle1()
 	{
-		string str = "C:/Users/Admin/Desktop/Run_Egg_Run/Assets/Bundle/";
-		this.LoadBundleStr("myAssetBundle1");
-		WWW wWW = WWW.LoadFromCacheOrDownload(str + "myAssetBundle1.unity3d", 1);
-		AssetBundle assetBundle = wWW.assetBundle;
+		AssetBundle assetBundle = this.LoadBundleStr("myAssetBundle1");
 		AssetBundleRequest assetBundleRequest = assetBundle.LoadAsync("AssetContainer", typeof(GameObject));
 		GameObject gameObject = assetBundleRequest.asset as GameObject;
 		GameObject gameObject2 = gameObject.GetComponent<AssetContainerCreatures>().Creatures[2];

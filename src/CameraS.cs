@@ -62,6 +62,8 @@ public class CameraS : MonoBehaviour
 
 	private float startVolume = 0.15f;
 
+	private bool portr = true;
+
 	private void Start()
 	{
 		this.aud = base.transform.audio;
@@ -104,11 +106,12 @@ public class CameraS : MonoBehaviour
 		if (this.startRotation)
 		{
 			float num = Time.time - this.startRotationTime;
-			// One-second ease into the play pose; t is the seconds elapsed since StartRun.
+			// One-second ease from the orientation's menu pose into the play pose; t is the seconds
+			// elapsed since StartRun.
 			if (num < 1f)
 			{
-				base.transform.localPosition = Vector3.Lerp(this.portrPositionMenu, this.portrPosition, num);
-				base.transform.localRotation = Quaternion.Lerp(this.portrRotationMenu, this.portrRotation, num);
+				base.transform.localPosition = Vector3.Lerp((!this.portr) ? this.landPositionMenu : this.portrPositionMenu, this.portrPosition, num);
+				base.transform.localRotation = Quaternion.Lerp((!this.portr) ? this.landRotationMenu : this.portrRotationMenu, this.portrRotation, num);
 			}
 			else
 			{
@@ -181,6 +184,7 @@ public class CameraS : MonoBehaviour
 	/// </summary>
 	public void ChangePosition(bool portr)
 	{
+		this.portr = portr;
 		if (portr)
 		{
 			base.transform.localPosition = this.portrPositionMenu;

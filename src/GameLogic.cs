@@ -527,7 +527,7 @@ public class GameLogic : MonoBehaviour
                     Transform t = null;
                     // Coin spin steps by rotNextCoin per row, repeating every five rows, so
                     // neighbouring coins turn out of phase.
-                    float rot = transform.rotation.y + rotNextCoin * (j % 5);
+                    float rot = transform.rotation.eulerAngles.y + rotNextCoin * (j % 5);
                     // i runs over the three lane tokens; lane x is wroad*(i-2), giving -3, 0 and
                     // 3.
                     for (int i = 1; i < 4; i++)
@@ -1008,7 +1008,7 @@ public class GameLogic : MonoBehaviour
             lastJumperRoad = UnityEngine.Random.Range(1, 3);
             listOfAllThings.Add(Breed.Instance().Get(barriersBase[0].name).Spawn(new Vector3(wroad * (lastJumperRoad - 2), barriersBase[0].position.y, len + length - 2f * mult), barriersBase[0].rotation));
         }
-        else
+        else if (listOfAllThings.Count > 0)
             listOfAllThings.RemoveAt(listOfAllThings.Count - 1);
         if (firstLocationChanged)
         {
@@ -1161,9 +1161,8 @@ public class GameLogic : MonoBehaviour
     void PlaceSignAboutFO()
     {
         float z = Character.Z + 70f;
-        // This z is computed but the sign below is placed at Character.Z + 100.
         if (lastRiver - z > 45f) z = lastRiver + 10f;
-        Instantiate(signFOPrefab, new Vector3(signFOPrefab.position.x, signFOPrefab.position.y, Character.Z + 100f), signFOPrefab.rotation);
+        Instantiate(signFOPrefab, new Vector3(signFOPrefab.position.x, signFOPrefab.position.y, z), signFOPrefab.rotation);
         signAboutFOPlaced = true;
     }
 

@@ -881,7 +881,7 @@ public class NewMenu : MonoBehaviour {
         lab.GetComponent<UILabel>().text = (val == -1 ? "Run as long as you can" : "Run " + val + " meters\nto unlock next creature");
         lab.localScale = new Vector3(currScale, currScale, 1);
         lab.position = new Vector3(0,0,0);
-        lab.GetComponent<UILabel>().alpha = 255;
+        lab.GetComponent<UILabel>().alpha = 1;
     }
     
     // show icons in run

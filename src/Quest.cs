@@ -46,17 +46,21 @@ public class Quest : MonoBehaviour {
 		buttonSkip.gameObject.SetActive(true);
 		transform.FindChild("ButtonGoToAnimal").gameObject.SetActive(false);
 
-		// The button greys out only when neither currency can pay, so a -1 price never blocks it.
-		if(priceSkip > Settings.coins && priceQuestSkip > Settings.crystals) {
+		// The button greys out when no offered currency (price not -1) can pay.
+		if((priceSkip == -1 || priceSkip > Settings.coins) && (priceQuestSkip == -1 || priceQuestSkip > Settings.crystals)) {
 			buttonSkip.FindChild("Background").GetComponent<UISlicedSprite>().color = Color.grey;
 			buttonSkip.FindChild("priceSkipLabel").GetComponent<UILabel>().text = string.Empty;
 			buttonSkip.FindChild("currencySkipIcon").gameObject.SetActive(false);
+		} else {
+			buttonSkip.FindChild("Background").GetComponent<UISlicedSprite>().color = Color.white;
+			buttonSkip.FindChild("currencySkipIcon").gameObject.SetActive(true);
 		}
 
 		awardGoldQuest.text = curQuest.goldQuestAward.ToString();
 		// A gold award of -1 hides the gold award label and icon.
 		if(curQuest.goldAward != -1) {
 			awardGold.text = curQuest.goldAward.ToString();
+			transform.FindChild("goldAwardIcon").gameObject.SetActive(true);
 		} else {
 			awardGold.text = string.Empty;
 			transform.FindChild("goldAwardIcon").gameObject.SetActive(false);

@@ -38,9 +38,10 @@ public class Quests : MonoBehaviour {
 	
 	public static void Save(){
 		for (int i = 0; i<quests.Length;i++){
-			// Only keys whose value changed are written.
+			// Only keys whose value changed are written. A number is compared with the default that
+			// LoadsAll reads for its slot.
 			if (PlayerPrefs.GetInt("Quest"+i+"Progress",0)!=quests[i].progress) PlayerPrefs.SetInt("Quest"+i+"Progress",quests[i].progress);
-			if (PlayerPrefs.GetInt("Quest"+i+"Number",0)!=quests[i].number) PlayerPrefs.SetInt("Quest"+i+"Number",quests[i].number);
+			if (PlayerPrefs.GetInt("Quest"+i+"Number",i)!=quests[i].number) PlayerPrefs.SetInt("Quest"+i+"Number",quests[i].number);
 			if (PlayerPrefs.GetInt("Quest"+i+"Type",0)!=quests[i].type) PlayerPrefs.SetInt("Quest"+i+"Type",quests[i].type);
 		}
 	}

@@ -9,9 +9,10 @@ public class RateMeManager : MonoBehaviour
     private bool rated;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
-        // Read the flag here, so a rating given in an earlier session also blocks the prompt.
+        // Read the flag here, before OnEnable, so a rating given in an earlier session also blocks
+        // the prompt and its handlers.
         rated = PlayerPrefs.GetInt("ApplicationRated", 0) == 1;
     }
 
@@ -44,8 +45,7 @@ public class RateMeManager : MonoBehaviour
 
     private void OnDisable()
     {
-        // If rating happened while enabled, the handlers stay subscribed after disable because
-        // this returns early.
+        // Once rated, the handlers were removed when the rating came, or never added.
         if (rated)
             return;
 
@@ -64,6 +64,7 @@ public class RateMeManager : MonoBehaviour
     void askForReviewWillOpenMarketEvent()
     {
         PlayerPrefs.SetInt("ApplicationRated", 1);
+        OnDisable();
         rated = true;
         Settings.ChangeRateMeState(2);
     }

@@ -620,9 +620,8 @@ public static class Settings
             case "TotalRuns":
                 num = 2;
                 RecordsTotal[num] += val;
-                // Saves slot 0, not slot 2, so TotalRuns persists only through
-                // SaveAllTotalRecords; TotalDistance and TotalGolds are likewise saved only there.
-                SaveTotalRecord(0);
+                // TotalDistance and TotalGolds, above, are saved only through SaveAllTotalRecords.
+                SaveTotalRecord(2);
                 break;
             case "TotalCrystals":
                 num = 3;

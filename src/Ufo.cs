@@ -220,7 +220,7 @@ public class Ufo : MonoBehaviour {
 	public void ChangeVolume() {
 		if(!aud) aud = audio;
 		aud.volume = Settings.volumeSound / 6;
-		if(audToLeft) audToLeft.volume = Settings.volumeSound;
-		if(audToRight) audToRight.volume = Settings.volumeSound;
+		if(audToLeft) audToLeft.volume = Settings.volumeSound / 16;
+		if(audToRight) audToRight.volume = Settings.volumeSound / 16;
 	}
 }

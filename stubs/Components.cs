@@ -235,6 +235,8 @@ namespace UnityEngine
 	public class WWW
 	{
 		public AssetBundle assetBundle;
+		/// <summary>No bundle is downloaded here, so a load has ended as soon as it is asked for.</summary>
+		public bool isDone = true;
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{

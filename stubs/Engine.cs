@@ -52,6 +52,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
+		/// <summary>The game's data folder: here, the folder of the build.</summary>
+		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
 		/// <summary>Whether this machine has a network, as the device would tell.</summary>
 		public static NetworkReachability internetReachability = System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable()
 			? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;

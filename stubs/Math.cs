@@ -164,5 +164,7 @@ namespace UnityEngine
 		public static float Clamp01(float t) { return t < 0 ? 0 : (t > 1 ? 1 : t); }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 	}
 }

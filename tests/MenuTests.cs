@@ -257,6 +257,9 @@ public class MenuTests
 		Assert.Equal(0, Settings.coins);
 		Assert.Equal(5, Settings.crystals);
 		Assert.Equal(0, Quests.quests[2].number);
+		// What the next launch reads back is what the slots hold.
+		Quests.Save();
+		Assert.Equal(0, PlayerPrefs.GetInt("Quest1Number", 1));
 	}
 
 	[Fact]

@@ -108,6 +108,9 @@ public class RuleTests
 		Assert.True(Achievements.achivs[0].complete);
 		Assert.False(Achievements.achivs[1].complete);
 		Assert.Equal(1, PlayerPrefs.GetInt("Achievement collect coin 100 Complete"));
+		Achievements.AEvent("collect coin", 1, 50);
+		Achievements.SaveOftenProgress();
+		Assert.Equal(150, PlayerPrefs.GetInt("Achievement 1 Progress"));
 		Achievements.AEvent("collect magnet", 3, 4);
 		Assert.Equal(4, PlayerPrefs.GetInt("Achievement 3 Progress"));
 		Achievements.AEvent("upgrade allbonuses", 101, 1);
@@ -255,6 +258,18 @@ public class RuleTests
 		Assert.Equal("Slider(Clone)", things[2].name);
 		Assert.Equal(3, things[2].transform.position.x);
 		Assert.Equal("Barrier3(Clone)", things[3].name);
+
+		// A river row met with nothing tracked, as after a headstart or a new life, lays the river.
+		Game.ClearTrack();
+		ParseScenario.Sceneries = new[] { "// river\n2 a 0 0\n20 0 0 0" };
+		Game.Logic.notGenFood = false;
+		Game.Logic.lastRiver = -1000;
+		Game.SetField(Game.Logic, "numIn4", 4);
+		Game.SetField(Game.Logic, "lastGenFood", Game.Runner.position.z + 10);
+		game.Do("wait 0.2");
+		Assert.True(Game.Logic.lastRiver > Game.Runner.position.z);
+		Assert.NotEmpty(things);
+		Assert.All(things, t => Assert.Equal("Jumper(Clone)", t.name));
 	}
 
 	[Fact]
