@@ -52,7 +52,6 @@ public class Quest : MonoBehaviour {
 			buttonSkip.FindChild("priceSkipLabel").GetComponent<UILabel>().text = string.Empty;
 			buttonSkip.FindChild("currencySkipIcon").gameObject.SetActive(false);
 		} else {
-			buttonSkip.FindChild("Background").GetComponent<UISlicedSprite>().color = Color.white;
 			buttonSkip.FindChild("currencySkipIcon").gameObject.SetActive(true);
 		}
 
