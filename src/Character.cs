@@ -428,7 +428,7 @@ public class Character : MonoBehaviour {
 			switch (name) {
 			case "River":
 				crashed = TouchObsticle (false, true);
-				if ((bool)crashed) {
+				if (crashed) {
 					Quests.QEvent ("death river", 1);
 					Quests.QEvent ("death any", 1);
 					Achievements.AEvent ("death river", 13);
@@ -441,7 +441,7 @@ public class Character : MonoBehaviour {
 			case "Barrier3Up":
 				if (!slide) {
 					crashed = TouchObsticle (false);
-					if ((bool)crashed) {
+					if (crashed) {
 						Quests.QEvent ("death barup", 1); 
 						Quests.QEvent ("death any", 1);
 					}
@@ -455,7 +455,7 @@ public class Character : MonoBehaviour {
 				// barriers.
 				if (jumpPhase == 0) {
 					crashed = TouchObsticle (false);
-					if ((bool)crashed) {
+					if (crashed) {
 						Quests.QEvent ("death bar3", 1); 	
 						Quests.QEvent ("death any", 1);
 					}
@@ -470,7 +470,7 @@ public class Character : MonoBehaviour {
 						crashed = TouchObsticle (true);
 					} else if (startSideX == wroad && moveLeft) {
 						crashed = TouchObsticle (true);
-						if (!crashed || (bool)crashed != true) {
+						if (!crashed) {
 							v = other.transform.position;
 							float betweenDes = v.z;
 							v1 = ((BoxCollider)other).size;
@@ -488,7 +488,7 @@ public class Character : MonoBehaviour {
 					} else {
 						crashed = TouchObsticle (false);
 					}
-					if ((bool)crashed) {
+					if (crashed) {
 						Quests.QEvent ("death bar2", 1);
 						Quests.QEvent ("death any", 1);
 					}
@@ -500,7 +500,7 @@ public class Character : MonoBehaviour {
 						crashed = TouchObsticle (true);
 					} else if (startSideX == -wroad && moveRight) {
 						crashed = TouchObsticle (true);
-						if (!crashed || (bool)crashed != true) {
+						if (!crashed) {
 							v = other.transform.position;
 							float betweenDes = v.z;
 							v1 = ((BoxCollider)other).size;
@@ -514,7 +514,7 @@ public class Character : MonoBehaviour {
 					} else {
 						crashed = TouchObsticle (false);
 					}
-					if ((bool)crashed) {
+					if (crashed) {
 						Quests.QEvent ("death bar2", 1); 	
 						Quests.QEvent ("death any", 1);
 					}
@@ -528,7 +528,7 @@ public class Character : MonoBehaviour {
 						other.transform.position.x == 0 && startSideX == -wroad && moveRight ||
 						other.transform.position.x == 0 && startSideX == wroad && moveLeft) {
 						crashed = TouchObsticle (true);
-						if (!crashed || (bool)crashed != true) {
+						if (!crashed) {
 							v = other.transform.position;
 							float betweenDes = v.z;
 							v1 = ((BoxCollider)other).size;
@@ -546,7 +546,7 @@ public class Character : MonoBehaviour {
 					}
 					// withShield was taken before the hit, so death quests are not counted when
 					// the shield absorbed the hit.
-					if (!withShield && (bool)crashed) {
+					if (!withShield && crashed) {
 						Quests.QEvent ("death" + (name == "Mammoth" ? " runningobstacle" : " bar1"), 1);
 						Quests.QEvent ("death any", 1);
 						if (name == "Mammoth") {
@@ -558,7 +558,7 @@ public class Character : MonoBehaviour {
 			default:
 				if (moveLeft || moveRight) {
 					crashed = TouchObsticle (true);
-					if (!crashed || (bool)crashed != true) {
+					if (!crashed) {
 						// The default case uses size.y and scale.y as depth, unlike the cases that
 						// use z.
 						if (startSideZ < other.transform.position.z + ((BoxCollider)other).size.y * other.transform.localScale.y / 2 - mov) {
@@ -570,7 +570,7 @@ public class Character : MonoBehaviour {
 				} else {
 					crashed = TouchObsticle (false);
 				}
-				if ((bool)crashed) {
+				if (crashed) {
 					Quests.QEvent ("death any", 1);
 				}
 				break;
@@ -705,7 +705,7 @@ public class Character : MonoBehaviour {
 	}
 
 	public void PlaySound(string sound, bool play = true){
-		if (play == true) {
+		if (play) {
 			switch (sound) {
 			case "jump":
 				audJump.volume = Settings.volumeSound / 2;

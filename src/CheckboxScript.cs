@@ -30,6 +30,6 @@ public class CheckboxScript : MonoBehaviour {
 	private void OnEnable() {
 		if(orientation == string.Empty) Start();
 		// Sync runs on every enable, since orientation can change while the panel is hidden.
-		checkbox.isChecked = Settings.orientation ? orientation == "portrait" : orientation == "landscape"; ;
+		checkbox.isChecked = Settings.orientation ? orientation == "portrait" : orientation == "landscape";
 	}
 }

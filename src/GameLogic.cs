@@ -84,7 +84,7 @@ public class GameLogic : MonoBehaviour
     void Awake()
     {
         FlurryManagerCR.startSession();
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void Start()

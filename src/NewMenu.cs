@@ -679,9 +679,9 @@ public class NewMenu : MonoBehaviour {
             crystalsShopLabel = panelShop.FindChild("AT/Golds/crystalsLabel").GetComponent<UILabel>();
             
             //END MENU
-            endPoints = panelEndMenu.FindChild("AC/Scores/Points/Label").GetComponent<UILabel>();;
-            endCoins = panelEndMenu.FindChild("AC/Scores/Golds/Label").GetComponent<UILabel>();;
-            endDistance = panelEndMenu.FindChild("AC/Scores/Distance/Label").GetComponent<UILabel>();;
+            endPoints = panelEndMenu.FindChild("AC/Scores/Points/Label").GetComponent<UILabel>();
+            endCoins = panelEndMenu.FindChild("AC/Scores/Golds/Label").GetComponent<UILabel>();
+            endDistance = panelEndMenu.FindChild("AC/Scores/Distance/Label").GetComponent<UILabel>();
             // END MENU        
             endTitle = panelEndMenu.FindChild("AC/TitleLabel").GetComponent<UILabel>();
             
@@ -857,7 +857,7 @@ public class NewMenu : MonoBehaviour {
     }
     
     public void AssignLayout(int pb) {
-        distPB.gameObject.SetActive(pb == 1 ? true : false);
+        distPB.gameObject.SetActive(pb == 1);
     } 
     
     public void AssignCoins(int val) {
@@ -869,7 +869,7 @@ public class NewMenu : MonoBehaviour {
         if(distanceToRun != -1) {
             // For example, 150 m on a 600 m goal gives 0.25. With no goal (-1), only the text
             // label changes.
-            distPB.sliderValue = ((float)val/(float)distanceToRun);
+            distPB.sliderValue = ((float)val/distanceToRun);
         }
         distance.text = val.ToString() + "m";
     }
@@ -1011,7 +1011,7 @@ public class NewMenu : MonoBehaviour {
         ChangePanel("end");
         endDistance.text = Settings.distanceRun + " M";
         Settings.CheckToStopShowStudy();
-        endCoins.text = Settings.coinsRun.ToString();;    
+        endCoins.text = Settings.coinsRun.ToString();    
         endPoints.text = Settings.pointsRun + " points";
         // Run counters are copied to labels and records before being zeroed below. Reordering
         // these steps would show or store zeros.
@@ -1130,7 +1130,7 @@ public class NewMenu : MonoBehaviour {
                 pr = 1;
             }
             else {
-                pr = (float)ach.progress / (float)ach.goal;
+                pr = (float)ach.progress / ach.goal;
             }
             newAbutton.GetComponent<AchievementButton>().Fill(ach.text, pr);
             count++;
@@ -1388,7 +1388,7 @@ public class NewMenu : MonoBehaviour {
     }
     
     void ResetLowButtons() {
-        Transform trans = panelLowButtons.GetChild(0).transform;
+        Transform trans = panelLowButtons.GetChild(0);
         foreach(Transform child in trans) {
             SwitchPanel green = child.GetComponent<SwitchPanel>();
             if(green.sprite.spriteName == "HomeIcon") {

@@ -16,10 +16,10 @@ public class Pause : MonoBehaviour
 
     void Start()
     {
-        camScript = ((Camera)Camera.mainCamera).GetComponent<CameraS>();
+        camScript = Camera.mainCamera.GetComponent<CameraS>();
         pauseMenu = transform.parent.FindChild("MenuPause");
         // With no MenuPause sibling, the parent itself is the pause menu.
-        if (pauseMenu == false) pauseMenu = transform.parent;
+        if (!pauseMenu) pauseMenu = transform.parent;
 
         if (name == "ButtonResume")
         {

@@ -231,7 +231,7 @@ public static int GetValueCollect(string returnType)
 	
 	public static bool GetAnimalUnlock(int planetNumber,int number)
 	{
-		return PlayerPrefs.GetInt ("IsAnimal0"+planetNumber+"0" + number + "Unlocked", 0) == 0 ? false : true;
+		return PlayerPrefs.GetInt ("IsAnimal0"+planetNumber+"0" + number + "Unlocked", 0) != 0;
 	}
 
 	/// <summary>

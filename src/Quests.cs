@@ -221,7 +221,7 @@ public class Quests : MonoBehaviour {
 	}
 	
 	private static float GetFProgress(int planet){
-		return (float)PlayerPrefs.GetInt("QuestLinePlanet"+planet+"Progress",0)/(float)allQuests[planet].Length;
+		return (float)PlayerPrefs.GetInt("QuestLinePlanet"+planet+"Progress",0)/allQuests[planet].Length;
 
 	}
 	
