@@ -69,35 +69,25 @@ public class BundleWork : MonoBehaviour
 		this.fallingObstacles1x.Add(this.fallingObstacles1x01);
 		this.fallingObstacles2x = new List<Transform[]>();
 		this.fallingObstacles2x.Add(this.fallingObstacles2x01);
-		Transform[] array = this.tiles0101;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Transform tile in this.tiles0101)
 		{
-			Transform transform = array[i];
-			Breed.Instance().Create(transform.name, transform.gameObject);
+			Breed.Instance().Create(tile.name, tile.gameObject);
 		}
-		Transform[] array2 = this.tiles0102;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (Transform tile in this.tiles0102)
 		{
-			Transform transform2 = array2[j];
-			Breed.Instance().Create(transform2.name, transform2.gameObject);
+			Breed.Instance().Create(tile.name, tile.gameObject);
 		}
-		Transform[] array3 = this.tiles0103;
-		for (int k = 0; k < array3.Length; k++)
+		foreach (Transform tile in this.tiles0103)
 		{
-			Transform transform3 = array3[k];
-			Breed.Instance().Create(transform3.name, transform3.gameObject);
+			Breed.Instance().Create(tile.name, tile.gameObject);
 		}
-		Transform[] array4 = this.tiles0104;
-		for (int l = 0; l < array4.Length; l++)
+		foreach (Transform tile in this.tiles0104)
 		{
-			Transform transform4 = array4[l];
-			Breed.Instance().Create(transform4.name, transform4.gameObject);
+			Breed.Instance().Create(tile.name, tile.gameObject);
 		}
-		Transform[] array5 = this.tiles0105;
-		for (int m = 0; m < array5.Length; m++)
+		foreach (Transform tile in this.tiles0105)
 		{
-			Transform transform5 = array5[m];
-			Breed.Instance().Create(transform5.name, transform5.gameObject);
+			Breed.Instance().Create(tile.name, tile.gameObject);
 		}
 		this.init = true;
 	}
@@ -109,20 +99,20 @@ public class BundleWork : MonoBehaviour
 	/// </summary>
 	public AssetBundle LoadBundle(int planetNumber)
 	{
-		string str = "file://" + Application.dataPath + "/Bundle/";
-		string url = str + planetNumber.ToString() + ".unity3d";
-		WWW wWW = WWW.LoadFromCacheOrDownload(url, 9);
-		while (!wWW.isDone) { }
-		return wWW.assetBundle;
+		string folder = "file://" + Application.dataPath + "/Bundle/";
+		string url = folder + planetNumber.ToString() + ".unity3d";
+		WWW www = WWW.LoadFromCacheOrDownload(url, 9);
+		while (!www.isDone) { }
+		return www.assetBundle;
 	}
 
 	public AssetBundle LoadBundleStr(string planetName)
 	{
-		string str = "file://" + Application.dataPath + "/Bundle/";
-		string url = str + planetName + ".unity3d";
-		WWW wWW = WWW.LoadFromCacheOrDownload(url, 9);
-		while (!wWW.isDone) { }
-		return wWW.assetBundle;
+		string folder = "file://" + Application.dataPath + "/Bundle/";
+		string url = folder + planetName + ".unity3d";
+		WWW www = WWW.LoadFromCacheOrDownload(url, 9);
+		while (!www.isDone) { }
+		return www.assetBundle;
 	}
 
 	/// <summary>
@@ -134,8 +124,7 @@ public class BundleWork : MonoBehaviour
 		{
 			this.Initialize();
 		}
-		int num = planetNumber;
-		if (num == 0)
+		if (planetNumber == 0)
 		{
 			return this.animals1;
 		}
@@ -160,8 +149,7 @@ public class BundleWork : MonoBehaviour
 		{
 			this.Initialize();
 		}
-		int num = planetNumber;
-		if (num == 0)
+		if (planetNumber == 0)
 		{
 			return this.locations0;
 		}
@@ -212,35 +200,25 @@ public class BundleWork : MonoBehaviour
 	/// </summary>
 	public void ClearBreedLocations()
 	{
-		Transform[] array = this.tiles0101;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Transform tile in this.tiles0101)
 		{
-			Transform transform = array[i];
-			Breed.Instance().Get(transform.name).Clear();
+			Breed.Instance().Get(tile.name).Clear();
 		}
-		Transform[] array2 = this.tiles0102;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (Transform tile in this.tiles0102)
 		{
-			Transform transform2 = array2[j];
-			Breed.Instance().Get(transform2.name).Clear();
+			Breed.Instance().Get(tile.name).Clear();
 		}
-		Transform[] array3 = this.tiles0103;
-		for (int k = 0; k < array3.Length; k++)
+		foreach (Transform tile in this.tiles0103)
 		{
-			Transform transform3 = array3[k];
-			Breed.Instance().Get(transform3.name).Clear();
+			Breed.Instance().Get(tile.name).Clear();
 		}
-		Transform[] array4 = this.tiles0104;
-		for (int l = 0; l < array4.Length; l++)
+		foreach (Transform tile in this.tiles0104)
 		{
-			Transform transform4 = array4[l];
-			Breed.Instance().Get(transform4.name).Clear();
+			Breed.Instance().Get(tile.name).Clear();
 		}
-		Transform[] array5 = this.tiles0105;
-		for (int m = 0; m < array5.Length; m++)
+		foreach (Transform tile in this.tiles0105)
 		{
-			Transform transform5 = array5[m];
-			Breed.Instance().Get(transform5.name).Clear();
+			Breed.Instance().Get(tile.name).Clear();
 		}
 	}
 

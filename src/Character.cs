@@ -142,7 +142,6 @@ public class Character : MonoBehaviour {
 		// Z counts the headstart distance and is used for progress. realZ is the bare world
 		// position and is compared with jetpackDistance.
 		Z = pos.z + Settings.headstartDist;
-		pos = animal.position;
 		realZ = pos.z;
 
 		if(runStarted){
@@ -155,14 +154,11 @@ public class Character : MonoBehaviour {
 				// 0.0017 per frame.
 				CharSpeed = speed + curAcc * Time.deltaTime;
 
-				Vector3 v, v1, v2;
-
 				if (moveLeft) {
-					v = animal.position;
 					// The lane step is one wroad from startSideX. When the remaining gap is
 					// smaller than this frame's step, the runner snaps to the lane centre, so it
 					// never overshoots.
-					if (v.x - (startSideX - wroad) > speedSide * Time.deltaTime) {
+					if (animal.position.x - (startSideX - wroad) > speedSide * Time.deltaTime) {
 						animal.Translate (new Vector3 (-speedSide * Time.deltaTime, 0, 0));
 					} else {
 						animal.position = new Vector3 (startSideX - wroad, animal.position.y, animal.position.z);

@@ -364,8 +364,7 @@ public class GameLogic : MonoBehaviour
         float startLen = len - 80;
         for (int i = 5; i > 0; i--)
         {
-            Transform coin = null;
-            coin = Breed.Instance().Get(coins[numIn3].name).Spawn(new Vector3(roadX, coins[numIn3].position.y, startLen - i * (fLength - 1f)), Quaternion.Euler(0f, 180f, 0f)).transform;
+            Transform coin = Breed.Instance().Get(coins[numIn3].name).Spawn(new Vector3(roadX, coins[numIn3].position.y, startLen - i * (fLength - 1f)), Quaternion.Euler(0f, 180f, 0f)).transform;
             collectiblesOnLevel.Add(coin.gameObject);
             coin.GetChild(0).rotation = Quaternion.Euler(0f, transform.rotation.y + rotNextCoin * (i % 5), 0f);
             ChangeNumIn3();
@@ -759,8 +758,6 @@ public class GameLogic : MonoBehaviour
                 return;
             }
         }
-
-        coin = null;
 
         // After a random run of 3 to 20 coins the lane switches, with a joining coin halfway
         // between lanes; from a side lane it always goes to the middle.

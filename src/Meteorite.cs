@@ -51,9 +51,8 @@ public class Meteorite : MonoBehaviour {
 	{
 		if (Settings.jetpacked) {Destroy(gameObject);}
 		if (isFall) {
-			var spd = Character.CharSpeed;
 			// Falls at twice the run speed, or 50 when the character is stopped.
-			fallSpeed = spd > 0 ? 2*Character.CharSpeed : 50;
+			fallSpeed = Character.CharSpeed > 0 ? 2*Character.CharSpeed : 50;
 			stone.Translate(0, -fallSpeed*Time.deltaTime, 0);
 			// Clamps to the ground height and stops falling, so the shake below triggers once.
 			if (stone.localPosition.y <= endY) {stone.localPosition = new Vector3(stone.localPosition.x, endY, stone.localPosition.z); isFall = false;

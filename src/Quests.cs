@@ -226,8 +226,8 @@ public class Quests : MonoBehaviour {
 	}
 	
 	public static string GetQuestTextWithLeft(int number) //взять квест и сказать, сколько осталось
-	{string text = quests[number].humanText +" "+ (quests[number].goal - quests[number].progress) + " left.";
-		return text;
+	{
+		return quests[number].humanText +" "+ (quests[number].goal - quests[number].progress) + " left.";
 	}
 	
 	/// <summary>
@@ -250,14 +250,12 @@ public class Quests : MonoBehaviour {
 	/// </summary>
 	private static string GetTextForQuest(int type, int number)
 	{string text = allQuests[type][number];
-		string textNoReward = text.Remove(text.IndexOf("|"));
-		return textNoReward;
+		return text.Remove(text.IndexOf("|"));
 	}
 	
 	private static string GetHumanTextForQuest(int type, int number)
 	{string text = allQuests[type][number];
-		string textNoReward = text.Substring(text.IndexOf("|")+1);
-		return textNoReward;
+		return text.Substring(text.IndexOf("|")+1);
 	}
 	
 	/// <summary>
@@ -265,8 +263,7 @@ public class Quests : MonoBehaviour {
 	/// </summary>
 	private static string GetQEvent(string text)
 	{
-		string newtext=text.Remove(text.IndexOf(" ",text.IndexOf(" ")+1));
-		return newtext;
+		return text.Remove(text.IndexOf(" ",text.IndexOf(" ")+1));
 	}
 
 	public static void LoadsAll(){ //функция только загружает и вычитывает квесты, чтобы нам было отображать в меню

@@ -35,7 +35,6 @@ public class ShaderManager : MonoBehaviour
             // Pushes values to the materials at most every 0.05 s, about 20 times a second.
             if (Time.time - timeBend > 0.05f)
             {
-                int ind = 0;
                 // Runs from 0 to 1 across the period; Lerp clamps any value above 1.
                 float koef = (Time.time - begTime) / period;
                 Vector4 newOffset = new Vector4(Mathf.Lerp(oldOffset.x, offset.x, koef), Mathf.Lerp(oldOffset.y, offset.y, koef), 0, 0);
@@ -44,7 +43,6 @@ public class ShaderManager : MonoBehaviour
                 {
                     mat.SetVector("_QOffset", newOffset);
                     mat.SetFloat("_Dist", newDistance);
-                    ind++;
                 }
                 timeBend = Time.time;
             }
