@@ -105,13 +105,13 @@ public class CameraS : MonoBehaviour
 		}
 		if (this.startRotation)
 		{
-			float num = Time.time - this.startRotationTime;
+			float elapsed = Time.time - this.startRotationTime;
 			// One-second ease from the orientation's menu pose into the play pose; t is the seconds
 			// elapsed since StartRun.
-			if (num < 1f)
+			if (elapsed < 1f)
 			{
-				base.transform.localPosition = Vector3.Lerp((!this.portr) ? this.landPositionMenu : this.portrPositionMenu, this.portrPosition, num);
-				base.transform.localRotation = Quaternion.Lerp((!this.portr) ? this.landRotationMenu : this.portrRotationMenu, this.portrRotation, num);
+				base.transform.localPosition = Vector3.Lerp((!this.portr) ? this.landPositionMenu : this.portrPositionMenu, this.portrPosition, elapsed);
+				base.transform.localRotation = Quaternion.Lerp((!this.portr) ? this.landRotationMenu : this.portrRotationMenu, this.portrRotation, elapsed);
 			}
 			else
 			{

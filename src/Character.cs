@@ -397,7 +397,7 @@ public class Character : MonoBehaviour {
 				break;
 			case "Box":
 				Settings.ChangeItemAmount ("Box", 1);
-				MainLink.ChangeBoxSatus ();
+				MainLink.ChangeBoxStatus ();
 				PlaySound("questgold_box");
 				if (Settings.IsSpecialAbility (0, 2)) {
 					Settings.ChangeCoins (500);
@@ -423,7 +423,7 @@ public class Character : MonoBehaviour {
 			Vector3 v, v1, v2;
 			switch (name) {
 			case "River":
-				crashed = TouchObsticle (false, true);
+				crashed = TouchObstacle (false, true);
 				if (crashed) {
 					Quests.QEvent ("death river", 1);
 					Quests.QEvent ("death any", 1);
@@ -431,12 +431,12 @@ public class Character : MonoBehaviour {
 				}
 				break;
 			case "MeteoriteStone":
-				crashed = TouchObsticle (false);
+				crashed = TouchObstacle (false);
 				break;
 			case "upBarrier":
 			case "Barrier3Up":
 				if (!slide) {
-					crashed = TouchObsticle (false);
+					crashed = TouchObstacle (false);
 					if (crashed) {
 						Quests.QEvent ("death barup", 1); 
 						Quests.QEvent ("death any", 1);
@@ -450,7 +450,7 @@ public class Character : MonoBehaviour {
 				// jumpPhase 0 means grounded or at the start of a jump. Any later phase clears low
 				// barriers.
 				if (jumpPhase == 0) {
-					crashed = TouchObsticle (false);
+					crashed = TouchObstacle (false);
 					if (crashed) {
 						Quests.QEvent ("death bar3", 1); 	
 						Quests.QEvent ("death any", 1);
@@ -463,26 +463,26 @@ public class Character : MonoBehaviour {
 					// The runner is moving into the barrier's side from the centre lane, so the
 					// hit counts as a touch, not a crash.
 					if (startSideX == 0 && moveRight) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 					} else if (startSideX == wroad && moveLeft) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 						if (!crashed) {
 							v = other.transform.position;
-							float betweenDes = v.z;
+							float obstacleZ = v.z;
 							v1 = ((BoxCollider)other).size;
 							v2 = other.transform.localScale;
 							// This is the half-depth of the obstacle along z, reduced by mov
 							// (speed/6). If the side move started within that span, the runner was
 							// beside it and is hit again as a side touch. Because the grace window
 							// was just reset, this second call crashes.
-							float heightDes = v1.z * v2.z / 2 - mov;
-							if (startSideZ < betweenDes + heightDes &&
-								startSideZ > betweenDes - heightDes) {
-								crashed = TouchObsticle (true);
+							float halfDepth = v1.z * v2.z / 2 - mov;
+							if (startSideZ < obstacleZ + halfDepth &&
+								startSideZ > obstacleZ - halfDepth) {
+								crashed = TouchObstacle (true);
 							}
 						}
 					} else {
-						crashed = TouchObsticle (false);
+						crashed = TouchObstacle (false);
 					}
 					if (crashed) {
 						Quests.QEvent ("death bar2", 1);
@@ -493,22 +493,22 @@ public class Character : MonoBehaviour {
 			case "Right2":
 				if (jumpPhase == 0) {
 					if (startSideX == 0 && moveLeft) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 					} else if (startSideX == -wroad && moveRight) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 						if (!crashed) {
 							v = other.transform.position;
-							float betweenDes = v.z;
+							float obstacleZ = v.z;
 							v1 = ((BoxCollider)other).size;
 							v2 = other.transform.localScale;
-							float heightDes = v1.z * v2.z / 2 - mov;
-							if (startSideZ < betweenDes + heightDes &&
-								startSideZ > betweenDes - heightDes) {
-								crashed = TouchObsticle (true);
+							float halfDepth = v1.z * v2.z / 2 - mov;
+							if (startSideZ < obstacleZ + halfDepth &&
+								startSideZ > obstacleZ - halfDepth) {
+								crashed = TouchObstacle (true);
 							}
 						}
 					} else {
-						crashed = TouchObsticle (false);
+						crashed = TouchObstacle (false);
 					}
 					if (crashed) {
 						Quests.QEvent ("death bar2", 1); 	
@@ -523,22 +523,22 @@ public class Character : MonoBehaviour {
 						other.transform.position.x == wroad && startSideX == 0 && moveRight ||
 						other.transform.position.x == 0 && startSideX == -wroad && moveRight ||
 						other.transform.position.x == 0 && startSideX == wroad && moveLeft) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 						if (!crashed) {
 							v = other.transform.position;
-							float betweenDes = v.z;
+							float obstacleZ = v.z;
 							v1 = ((BoxCollider)other).size;
 							v2 = other.transform.localScale;
-							float heightDes = v1.z * v2.z / 2 - mov;
-							if (startSideZ < betweenDes + heightDes &&
-								startSideZ > betweenDes - heightDes) {
-								crashed = TouchObsticle (true);
+							float halfDepth = v1.z * v2.z / 2 - mov;
+							if (startSideZ < obstacleZ + halfDepth &&
+								startSideZ > obstacleZ - halfDepth) {
+								crashed = TouchObstacle (true);
 							}
 						}
 					} else if (moveLeft || moveRight) {
-						crashed = TouchObsticle (true);
+						crashed = TouchObstacle (true);
 					} else {
-						crashed = TouchObsticle (false);
+						crashed = TouchObstacle (false);
 					}
 					// withShield was taken before the hit, so death quests are not counted when
 					// the shield absorbed the hit.
@@ -553,18 +553,18 @@ public class Character : MonoBehaviour {
 				break;
 			default:
 				if (moveLeft || moveRight) {
-					crashed = TouchObsticle (true);
+					crashed = TouchObstacle (true);
 					if (!crashed) {
 						// The default case uses size.y and scale.y as depth, unlike the cases that
 						// use z.
 						if (startSideZ < other.transform.position.z + ((BoxCollider)other).size.y * other.transform.localScale.y / 2 - mov) {
 							if (startSideZ > other.transform.position.z - ((BoxCollider)other).size.y * other.transform.localScale.y / 2 - mov) {
-								crashed = TouchObsticle (true);
+								crashed = TouchObstacle (true);
 							}
 						}
 					}
 				} else {
-					crashed = TouchObsticle (false);
+					crashed = TouchObstacle (false);
 				}
 				if (crashed) {
 					Quests.QEvent ("death any", 1);
@@ -668,7 +668,7 @@ public class Character : MonoBehaviour {
 		}
 	}
 
-	public void TakeSmthng(int what){
+	public void TakeSomething(int what){
 		PlaySound ("coin");
 		flash.renderer.enabled = true;
 		flash.rotation = Quaternion.Euler (0, -180, Random.Range (0, 360));
@@ -996,7 +996,7 @@ public class Character : MonoBehaviour {
 	/// consumed and the call returns false. On a real crash the speed is saved for NewLife, speed
 	/// and acceleration go to zero, and GameLogic is told.
 	/// </summary>
-	private bool TouchObsticle(bool touch, bool river = false){
+	private bool TouchObstacle(bool touch, bool river = false){
 		if (touch && Time.time > timeTouch+10) {
 			timeTouch = Time.time;
 			camScript.PlayAnimation("CameraShake",false);
@@ -1071,10 +1071,10 @@ public class Character : MonoBehaviour {
 		camScript.ResetPosition ();
 		// The tutorial flag is hidden during the panel switch and then restored, so it is not
 		// shown on revive.
-		bool temp = Settings.needToShowStudy;
+		bool showStudy = Settings.needToShowStudy;
 		Settings.needToShowStudy = false;
 		hudScript.ChangePanel ("run");
-		Settings.needToShowStudy = temp;
+		Settings.needToShowStudy = showStudy;
 		ChangeAcc (1);
 		CharSpeed = beforeDieSpeed * 0.8f;
 		crashed = false;

@@ -7,8 +7,8 @@ public class FadeOutText : MonoBehaviour {
 	private bool isOn;
 	private int phase;
 	private UILabel lab;
-	private float scale = 20;
-	private float scal = 1;
+	private float endScale = 20;
+	private float currentScale = 1;
 
 	private void Start () {
 		lab = transform.GetComponent<UILabel>();
@@ -18,11 +18,11 @@ public class FadeOutText : MonoBehaviour {
 		if(isOn) {
 			switch(phase) {
 				case 0: {
-					transform.localScale = new Vector3(scal, scal, 1);
-					scal += Time.deltaTime;
+					transform.localScale = new Vector3(currentScale, currentScale, 1);
+					currentScale += Time.deltaTime;
 					// Scale rises by one per second, so from 1 to 20 takes about 19 seconds; phase
 					// 1 is never entered.
-					if(scal >= scale) phase = 2;
+					if(currentScale >= endScale) phase = 2;
 					break;
 				}
 				case 1: {

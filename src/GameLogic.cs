@@ -312,7 +312,7 @@ public class GameLogic : MonoBehaviour
         // Pickup window: 2.5 ahead to 2 behind in z, under 1 in x and 1.5 in y of the hero.
         if (posCoin.z - posHero.z < 2.5 && posCoin.z - posHero.z > -2f && posCoin.x - posHero.x < 1f && posCoin.x - posHero.x > -1f && posCoin.y - posHero.y < 1.5 && posCoin.y - posHero.y > -1.5)
         {
-            heroScript.TakeSmthng(0);
+            heroScript.TakeSomething(0);
             Add(UtilsCR.GetOnlyName(coin.name));
             collectiblesOnLevel.Remove(coin);
             UtilsCR.DestroyObj(coin);
@@ -352,7 +352,7 @@ public class GameLogic : MonoBehaviour
             listOfAllThings.RemoveAt(0);
     }
 
-    public void ChangeBoxSatus()
+    public void ChangeBoxStatus()
     {
         boxStatus = 2;
     }
@@ -722,10 +722,10 @@ public class GameLogic : MonoBehaviour
 
     void GenStartFood()
     {
-        int length = 5;
+        int seconds = 5;
         // The first food starts at the chunk boundary below 5 seconds of travel, minus half a
         // chunk.
-        GenerateDiffs(length * Character.CharSpeed - length * Character.CharSpeed % this.length - this.length / 2f);
+        GenerateDiffs(seconds * Character.CharSpeed - seconds * Character.CharSpeed % length - length / 2f);
     }
 
     void GenFoodForJetpack(float len, bool headstart)

@@ -56,12 +56,12 @@ public class Meteorite : MonoBehaviour {
 			stone.Translate(0, -fallSpeed*Time.deltaTime, 0);
 			// Clamps to the ground height and stops falling, so the shake below triggers once.
 			if (stone.localPosition.y <= endY) {stone.localPosition = new Vector3(stone.localPosition.x, endY, stone.localPosition.z); isFall = false;
-				Animation aam = Camera.mainCamera.animation;
-				if (aam.isPlaying) {
+				Animation cameraAnimation = Camera.mainCamera.animation;
+				if (cameraAnimation.isPlaying) {
 					// Blending keeps an already playing camera animation from being cut off.
-					aam.Blend("CameraStoneShake");
+					cameraAnimation.Blend("CameraStoneShake");
 				} else {
-					aam.Play("CameraStoneShake");
+					cameraAnimation.Play("CameraStoneShake");
 				}
 
 			}

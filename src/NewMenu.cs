@@ -202,15 +202,15 @@ public class NewMenu : MonoBehaviour {
                 // distance needed for level;
                 AssignDistance((int)Character.Z);
                 // whole points calculated by PointSystem
-                int points_new = (int)Character.Z + coinsMult * coinsValue;
-                Settings.pointsRun = points_new;
+                int newPoints = (int)Character.Z + coinsMult * coinsValue;
+                Settings.pointsRun = newPoints;
                 // Quest and achievement events fire in steps of 100 points. For example, with
-                // points at 300 and points_new at 457, one event fires and points becomes 400. A
+                // points at 300 and newPoints at 457, one event fires and points becomes 400. A
                 // jump of several hundred still counts as a single step.
-                if(points_new > points + 100) {
+                if(newPoints > points + 100) {
                     Quests.QEvent("take point", 100);
                     Achievements.AEvent("collect point", 2, 100);
-                    points = points_new - points_new % 100;
+                    points = newPoints - newPoints % 100;
                 }
                 timeUpdate = Time.time;
             }
@@ -548,11 +548,11 @@ public class NewMenu : MonoBehaviour {
         currentAnimal.localPosition = Vector3.zero;
         
         // fit z position
-        Vector3 vv = animalPlace.position;
+        Vector3 position = animalPlace.position;
         // A fixed world z of -0.6 places the model in front of the panel, overriding the local z
         // set just above.
-        vv.z = -0.6f;
-        currentAnimal.position = vv;
+        position.z = -0.6f;
+        currentAnimal.position = position;
         
         // change text
         animalCollectedText.text = PlayerPrefs.GetInt("GoldCollectedBy" + PlanetSettings.GetAnimalName(currTab, cr), 0).ToString();
@@ -1390,9 +1390,9 @@ public class NewMenu : MonoBehaviour {
     void ResetLowButtons() {
         Transform trans = panelLowButtons.GetChild(0);
         foreach(Transform child in trans) {
-            SwitchPanel green = child.GetComponent<SwitchPanel>();
-            if(green.sprite.spriteName == "HomeIcon") {
-                green.ChangeLabel(false);
+            SwitchPanel button = child.GetComponent<SwitchPanel>();
+            if(button.sprite.spriteName == "HomeIcon") {
+                button.ChangeLabel(false);
                 break;
             }
         }

@@ -85,9 +85,9 @@ public class Quest : MonoBehaviour {
 		transform.FindChild("ButtonGoToAnimal/AnimalPic").GetComponent<UISprite>().spriteName = animalName;
 
 		int awardCrystal = PlanetSettings.GetValue(planetNumber[0], planetNumber[1], "animal award crystals");
-		int awardGoldT = PlanetSettings.GetValue(planetNumber[0], planetNumber[1], "animal award coins");
+		int awardCoins = PlanetSettings.GetValue(planetNumber[0], planetNumber[1], "animal award coins");
 		awardGoldQuest.text = awardCrystal.ToString();
-		awardGold.text = awardGoldT.ToString();
+		awardGold.text = awardCoins.ToString();
 	}
 
 	public void Skip() {

@@ -36,9 +36,9 @@ public class ShaderManager : MonoBehaviour
             if (Time.time - timeBend > 0.05f)
             {
                 // Runs from 0 to 1 across the period; Lerp clamps any value above 1.
-                float koef = (Time.time - begTime) / period;
-                Vector4 newOffset = new Vector4(Mathf.Lerp(oldOffset.x, offset.x, koef), Mathf.Lerp(oldOffset.y, offset.y, koef), 0, 0);
-                float newDistance = Mathf.Lerp(oldDistance, distance, koef);
+                float progress = (Time.time - begTime) / period;
+                Vector4 newOffset = new Vector4(Mathf.Lerp(oldOffset.x, offset.x, progress), Mathf.Lerp(oldOffset.y, offset.y, progress), 0, 0);
+                float newDistance = Mathf.Lerp(oldDistance, distance, progress);
                 foreach (Material mat in mats)
                 {
                     mat.SetVector("_QOffset", newOffset);

@@ -67,10 +67,10 @@ public class UtilsCR : MonoBehaviour
         return fullName;
     }
 
-    public static string GetAnimalString(int plN, int anN)
+    public static string GetAnimalString(int planetNumber, int animalNumber)
     {
         // Pads each part to two digits, e.g. (1, 3) gives "0103".
-        return (plN < 10 ? "0" : string.Empty) + plN.ToString() +
-               (anN < 10 ? "0" : string.Empty) + anN.ToString();
+        return (planetNumber < 10 ? "0" : string.Empty) + planetNumber.ToString() +
+               (animalNumber < 10 ? "0" : string.Empty) + animalNumber.ToString();
     }
 }
