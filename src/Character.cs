@@ -852,7 +852,7 @@ public class Character : MonoBehaviour {
 		// The runner then descends in Update before running again.
 		jetpackDown = true;
 		
-		jetpack.localRotation = Quaternion.Euler(0,0,0);
+		jetpack.localRotation = Quaternion.identity;
 		jetpack.renderer.enabled = false;
 		jetpack.parent = transform;
 		particlesJetpack.SetActive (false);

@@ -162,7 +162,7 @@ public class GameLogic : MonoBehaviour
                     rateManager.AskForReview();
                     Settings.rateMeRunCount++;
                 } 
-                else if (Settings.rateMeState == 0 && Settings.distanceRun > 1500f)
+                else if (Settings.rateMeState == 0 && Settings.distanceRun > PluginsInfo.rateMeFirstRun)
                 {
                     rateManager.AskForReview();
                     Settings.rateMeRunCount++;

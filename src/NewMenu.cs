@@ -525,7 +525,7 @@ public class NewMenu : MonoBehaviour {
             Destroy(currentAnimal.gameObject);
         }
         // Prefabs are spawned facing the camera, which is rotated 180 degrees around Y.
-        currentAnimal = ((GameObject)Object.Instantiate(animals[cr], new Vector3(0,0,0), Quaternion.Euler(0,180,0))).transform;
+        currentAnimal = ((GameObject)Object.Instantiate(animals[cr], Vector3.zero, Quaternion.Euler(0,180,0))).transform;
         currentAnimal.animation.Play("idle");
         
         // change layer
@@ -880,7 +880,7 @@ public class NewMenu : MonoBehaviour {
         // needed to unlock the next creature.
         lab.GetComponent<UILabel>().text = (val == -1 ? "Run as long as you can" : "Run " + val + " meters\nto unlock next creature");
         lab.localScale = new Vector3(currScale, currScale, 1);
-        lab.position = new Vector3(0,0,0);
+        lab.position = Vector3.zero;
         lab.GetComponent<UILabel>().alpha = 1;
     }
     

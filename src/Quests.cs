@@ -14,14 +14,14 @@ public class Quests : MonoBehaviour {
 	public static void QEvent(string ev, int amount=1){
 		if (Settings.questOn){
 			bool completed=false;
-			for (int i=0;i<3;i++){
+			for (int i=0;i<quests.Length;i++){
 				if (quests[i].qEvent==ev){
 					IncreaseProgress(i,amount);
 				}
 			}
 			// Any event containing " bonusinrow" resets quests whose text contains "skipbonus".
 			if (ev.Contains(" bonusinrow")){ //bonusinrow для квестов "skip bonusinrow #"
-				for (int i=0;i<3;i++){
+				for (int i=0;i<quests.Length;i++){
 					if (quests[i].text.Contains("skipbonus")){
 						quests[i].progress=0;
 					}
@@ -55,7 +55,7 @@ public class Quests : MonoBehaviour {
 	}
 
 	public static void ClearInonerunProgress(){
-		for (int i=0;i<3;i++){
+		for (int i=0;i<quests.Length;i++){
 			if (quests[i].text.Contains("inonerun")){
 				quests[i].progress=0;
 			}
@@ -156,7 +156,7 @@ public class Quests : MonoBehaviour {
 			numberInQuests=UnityEngine.Random.Range(0,allQuests[1].Length);
 			nextQuestText=GetTextForQuest(1,numberInQuests);
 			nextQEvent=GetQEvent(nextQuestText);
-			for (int i = 0; i< 3; i++){
+			for (int i = 0; i< quests.Length; i++){
 				if (quests[i].qEvent==nextQEvent){
 					qAlreadyTaken=true;
 					break;
@@ -288,11 +288,11 @@ public class Quests : MonoBehaviour {
 		quests[1].type=PlayerPrefs.GetInt("Quest1Type",0);
 		quests[2].type=PlayerPrefs.GetInt("Quest2Type",0);
 
-		for (int i=0;i<3;i++) quests[i].text = GetTextForQuest(quests[i].type, quests[i].number);
-		for (int i=0;i<3;i++) quests[i].humanText = GetHumanTextForQuest(quests[i].type, quests[i].number);
-		for (int i=0;i<3;i++) quests[i].qEvent = GetQEvent(quests[i].text);
+		for (int i=0;i<quests.Length;i++) quests[i].text = GetTextForQuest(quests[i].type, quests[i].number);
+		for (int i=0;i<quests.Length;i++) quests[i].humanText = GetHumanTextForQuest(quests[i].type, quests[i].number);
+		for (int i=0;i<quests.Length;i++) quests[i].qEvent = GetQEvent(quests[i].text);
 
-		for (int i=0;i<3;i++){
+		for (int i=0;i<quests.Length;i++){
 			string qtext=quests[i].text;
 			
 			quests[i].goal= int.Parse(qtext.Split(' ')[2]); //goal

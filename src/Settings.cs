@@ -132,11 +132,10 @@ public static class Settings
     public static string[] RecordsTotalTexts = new string[] { "Total Distance", "Total Coins", "Total Runs", "Total Crystals", "Animals Opened", "Planets Opened", "Boxes Opened" };
     public static string FavoriteAnimal = string.Empty;
     /// <summary>
-    /// Sizes must match RecordsNames (5) and RecordsTotalNames (7), since the loaders index both
-    /// arrays together.
+    /// Sized from RecordsNames and RecordsTotalNames, since the loaders index both arrays together.
     /// </summary>
-    public static int[] Records = new int[5];
-    public static int[] RecordsTotal = new int[7];
+    public static int[] Records = new int[RecordsNames.Length];
+    public static int[] RecordsTotal = new int[RecordsTotalNames.Length];
 
     /// <summary>
     /// Parallel to NewLifeCurrencyUsusal; the last entry, 3, is marked false there, unlike the four
@@ -185,10 +184,10 @@ public static class Settings
 
         // Keys are built from ItemNames, e.g. "BigStartAmount", matching the keys ChangeItemAmount
         // writes.
-        ItemAmounts = new int[3];
+        ItemAmounts = new int[ItemNames.Length];
         for (int i = 0; i < ItemAmounts.Length; i++)
             ItemAmounts[i] = PlayerPrefs.GetInt(ItemNames[i] + "Amount", 0);
-        BonusLevels = new int[5];
+        BonusLevels = new int[BonusesForUpgrade.Length];
         BonusLevels[0] = PlayerPrefs.GetInt("BonusLevelMagnet", 0);
         BonusLevels[1] = PlayerPrefs.GetInt("BonusLevelBigCoin", 0);
         BonusLevels[2] = PlayerPrefs.GetInt("BonusLevelJetpack", 0);
