@@ -520,7 +520,7 @@ public class GameLogic : MonoBehaviour
                 // not above 21.46.
                 if (fLength * j > length * numIn4 + 1 && fLength * j < length * (numIn4 + 1) + 1)
                 {
-                    // Worked number: chunk z starts at z, so row j lands at z + fLength*j minus
+                    // Chunk numIn4 starts at z, so row j lands at z + fLength*j minus
                     // the length already covered by earlier chunks.
                     currZ = z + fLength * j - numIn4 * length;
                     Transform t = null;
@@ -648,9 +648,9 @@ public class GameLogic : MonoBehaviour
                                             if (chance >= (u == 0 ? 0 : chances[u - 1]) && (chances[u] != 1 ? chance < chances[u] : chance <= chances[u]))
                                             {
                                                 // A jetpack whose flight would pass the collect
-                                                // distance is swapped for bonuses[1], the inline
-                                                // comment's fake jetpack, so the flight cannot carry
-                                                // the hero past the finish.
+                                                // distance is swapped for the fake jetpack,
+                                                // bonuses[1], so the flight cannot carry the hero
+                                                // past the finish.
                                                 if (Settings.Bonuses[u] == "Jetpack" && PlanetSettings.GetValueCollect("distance") > 0 && currZ + 5.5f > PlanetSettings.GetValueCollect("distance") - Settings.GetBonusValue("Jetpack")) //fake bonus jetpack
                                                     listOfAllThings.Add(((Transform)Instantiate(bonuses[1], new Vector3(wroad * (i - 2), 2.7f, currZ + 5.5f), bonuses[u].rotation)).gameObject);
                                                 else

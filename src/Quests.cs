@@ -151,7 +151,7 @@ public class Quests : MonoBehaviour {
 		bool qAlreadyTaken=false;
 		
 		// Draws again while any slot, including the one being replaced, already tracks the same
-		// event. Line 147 clears the flag on each pass that finds no match.
+		// event. The inner loop clears the flag on each pass that finds no match.
 		do{
 			numberInQuests=UnityEngine.Random.Range(0,allQuests[1].Length);
 			nextQuestText=GetTextForQuest(1,numberInQuests);
@@ -274,8 +274,8 @@ public class Quests : MonoBehaviour {
 		allQuests[0]=lineByLine[0].Split(new string[] {"\n"},  StringSplitOptions.RemoveEmptyEntries);
 		allQuests[1]=lineByLine[1].Split(new string[] {"\n"},  StringSplitOptions.RemoveEmptyEntries); //разделили его на строки
 
-		// Without a save, the three slots start as scripted quests 0, 1 and 2. Line 289 then sets
-		// the next scripted quest to 3.
+		// Without a save, the three slots start as scripted quests 0, 1 and 2, and the last given
+		// scripted quest defaults to 2 at the end, so the next one is 3.
 		quests[0].number=PlayerPrefs.GetInt("Quest0Number",0); //ищем номер квеста и добавляем его в структуру 
 		quests[1].number=PlayerPrefs.GetInt("Quest1Number",1);
 		quests[2].number=PlayerPrefs.GetInt("Quest2Number",2);
